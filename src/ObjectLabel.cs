@@ -1,0 +1,19 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Keeps a GUIText at its target's place on screen, in viewport coordinates.
+/// </summary>
+[Serializable]
+public class ObjectLabel : MonoBehaviour
+{
+	public Transform target;
+
+	public virtual void Update()
+	{
+		if ((bool)target && (bool)Camera.main)
+		{
+			transform.position = Camera.main.WorldToViewportPoint(target.position);
+		}
+	}
+}
