@@ -183,7 +183,7 @@ public static class Scenes
 		Add<Rigidbody>(tank);
 		Add<TK_TankCtl>(tank).rotationSpeed = 60;
 		Transform model = Shape("Tank01_Model_Track", tank.transform, Vector3.zero, Vector3.zero, false).transform;
-		Shape("Body", model, new Vector3(0, 1, 0), new Vector3(3, 1, 5), false);
+		Shape("Body", model, new Vector3(0, 1, 0), new Vector3(4, 1, 5), false);
 		Add<TK_MoveTrack>(Shape("LeftTrack", model, new Vector3(-1.9f, 0.5f, 0), new Vector3(0.8f, 1, 5), true));
 		Add<TK_MoveTrack>(Shape("RightTrack", model, new Vector3(1.9f, 0.5f, 0), new Vector3(0.8f, 1, 5), true));
 		Transform turret = Shape("Turret", model, new Vector3(0, 1.9f, 0), new Vector3(2, 0.8f, 2), false).transform;

@@ -269,4 +269,168 @@ public class TankTests
 		Assert.False(passing.doneTrigger);
 		Assert.Equal(100, shooter.currentArmor);
 	}
+
+	[Fact]
+	public void ACollisionStopsTheTankAndTheNextGearRequestIsSwallowed()
+	{
+		Game.Tanks();
+		Events events = new Events();
+		TK_TankCtl tank = Game.Spawn("Blue", Vector3.zero, 0, events);
+		Add<BypassGuide>(Game.Box("Rock", new Vector3(0, 1, 2), Vector3.one));
+		Host.Run(3);
+		Assert.False(tank.collisionFlag);
+		tank.SetGear(1);
+		Host.Run(10);
+		Game.Box("Wall", new Vector3(0, 1, tank.transform.position.z + 3), Vector3.one * 2);
+		Assert.True(Game.RunUntil(() => tank.collisionFlag, 20));
+		Assert.True(events.Has("OnCollision:Tank01 Hit by OnCollisionEnter with Wall"));
+		Assert.Equal(0f, tank.currentVelocity);
+		tank.SetGear(1);
+		Assert.Equal(0, tank.gearStatus);
+		Assert.False(tank.collisionFlag);
+		tank.SetGear(-1);
+		Assert.Equal(-1, tank.gearStatus);
+		tank.SetGear(2);
+		Assert.Equal(-1, tank.gearStatus);
+	}
+
+	static T Add<T>(GameObject go) where T : Component
+	{
+		return (T)go.AddComponent(typeof(T));
+	}
+
+	[Fact]
+	public void TheReloadWaitCountsDownAndTheCoastingDistanceSumsTheSlowingSteps()
+	{
+		Game.Tanks();
+		TK_TankCtl tank = Game.Spawn("Blue", Vector3.zero, 0, new Events());
+		Host.Run(2);
+		tank.lastFire = Time.time + 1.5f;
+		Assert.Equal(1.5f, tank.GetReloadTime(), 3);
+		tank.lastFire = Time.time - 1f;
+		Assert.Equal(0f, tank.GetReloadTime());
+		tank.currentVelocity = 2;
+		tank.acceleration = 10;
+		Assert.Equal(0.22f, tank.CalcSlidingDistance(), 3);
+		tank.currentVelocity = -2;
+		Assert.Equal(0.22f, tank.CalcSlidingDistance(), 3);
+	}
+
+	[Fact]
+	public void ATankBacksOntoAPointCloseBehindAndReportsWhenReverseRunsOutOfFuel()
+	{
+		Game.Tanks();
+		Events events = new Events();
+		TK_TankCtl tank = Game.Spawn("Blue", Vector3.zero, 0, events);
+		Host.Run(2);
+		tank.SetMoveTarget(new Vector3(0.5f, 0, -8));
+		Assert.True(Game.RunUntil(() => events.Has("OnMoveDone"), 600));
+		Assert.InRange(tank.transform.position.z, -10f, -6f);
+		Assert.InRange(Vector3.Angle(Vector3.forward, tank.transform.forward), 0f, 10f);
+		tank.currentFuel = 0.2f;
+		tank.SetMoveTarget(new Vector3(0.5f, 0, -16));
+		Assert.True(Game.RunUntil(() => events.Has("OnOutOfGas"), 30));
+		Assert.Equal(0f, tank.currentFuel);
+		Assert.False(tank.moveFlag);
+	}
+
+	[Fact]
+	public void ATankFollowsTheWaypointRouteRoundAWallAndDrivesRoundABypassObstacle()
+	{
+		Game.Tanks();
+		Game.Box("Wall", new Vector3(0, 2, 20), new Vector3(40, 4, 2));
+		Add<BypassGuide>(Game.Box("Rock", new Vector3(45, 2, 20), new Vector3(6, 4, 6)));
+		WG_Manager manager = Add<WG_Manager>(new GameObject("WaypointGuideManager"));
+		manager.mask = ~(1 << 2);
+		manager.agentWidth = 6;
+		manager.waypointArray = new GameObject[] { manager.SpawnWaypoint(new Vector3(-30, 0, 10)), manager.SpawnWaypoint(new Vector3(-30, 0, 30)) };
+		manager.pathArray = new WPG_Path[] { new WPG_Path { name = "WP #0_WP #1", nodeArray = manager.waypointArray } };
+		Events events = new Events(), other = new Events();
+		TK_TankCtl tank = Game.Spawn("Blue", Vector3.zero, 0, events);
+		TK_TankCtl bypassing = Game.Spawn("Red", new Vector3(60, 0, 0), 0, other);
+		Host.Run(2);
+		bypassing.waypointGuideManagerCtl = null;
+		tank.SetMoveTarget(new Vector3(-30, 0, 45));
+		bypassing.SetMoveTarget(new Vector3(30, 0, 40));
+		float west = 0;
+		Assert.True(Game.RunUntil(() => { west = Mathf.Max(west, -tank.transform.position.x); return events.Has("OnMoveDone") && other.Has("OnMoveDone"); }, 4000));
+		Assert.InRange(west, 28f, 32f);
+		Assert.InRange(Vector3.Distance(tank.transform.position, new Vector3(-30, 0, 45)), 0f, 2.5f);
+		Assert.Equal(bypassing.lastBypassGuideCtl, GameObject.Find("Rock").GetComponent<BypassGuide>());
+		Assert.InRange(Vector3.Distance(bypassing.transform.position, new Vector3(30, 0, 40)), 0f, 2.5f);
+		Assert.False(events.Has("OnCollision") || other.Has("OnCollision"));
+	}
+
+	[Fact]
+	public void WithTheNavMeshOnATankHeadsAlongTheNavPath()
+	{
+		Game.Tanks();
+		TK_TankCtl tank = Game.Spawn("Blue", Vector3.zero, 0, new Events());
+		Host.Run(2);
+		tank.navMeshOn = true;
+		tank.SetMoveTarget(new Vector3(5, 0, 30));
+		Assert.Equal(new Vector3[] { Vector3.zero, new Vector3(5, 0, 30) }, tank.pathArray);
+		Assert.Equal(1, tank.pathIdx);
+	}
+
+	[Fact]
+	public void AimGunRaisesTheGunToAHighPointWithinItsLimit()
+	{
+		Game.Tanks();
+		TK_TankCtl tank = Game.Spawn("Blue", Vector3.zero, 0, new Events());
+		Host.Run(2);
+		for (int i = 0; i < 100; i++) tank.AimGun(new Vector3(0, 40, 40));
+		Assert.InRange(tank.gunCurRotation, 20f, 20.5f);
+		Assert.Equal(new Vector3(0, 40, 40), tank.lastAimPos);
+		for (int i = 0; i < 200; i++) tank.AimGun(new Vector3(0, -40, 40));
+		Assert.InRange(tank.gunCurRotation, -10.5f, -10f);
+	}
+
+	[Fact]
+	public void ResetClearsTheUpgradesOnTheFirstLaunchOnlyAndUpgradeInfoKeepsValuesInPlayerPrefs()
+	{
+		Game.Load("Menu");
+		Add<Reset>(new GameObject("Reset")).gold = 500;
+		Host.Run(1);
+		Assert.Equal(500, PlayerPrefs.GetInt("GOLD"));
+		Assert.Equal("LOCK=1;MAGNET=0;ARMOR=0;RELOAD=0;GREASE=0;ENGINE=0;HAWKEYE=0;SHELL=0;GOLD=100;FUEL=0", PlayerPrefs.GetString("TankKitUserUpgradeInfo_TANK16"));
+		PlayerPrefs.SetInt("GOLD", 7);
+		Add<Reset>(new GameObject("Reset")).gold = 500;
+		Host.Run(1);
+		UserUpgradeInfo info = new UserUpgradeInfo { id = "TANK3" };
+		info.LoadUpgradeInfo();
+		Assert.Equal(7, info.GetUpgradeValByKey("GOLD"));
+		Assert.Equal(1, info.GetUpgradeValByKey("LOCK"));
+		info.SetUpgradeValByKey("ARMOR", 2);
+		UserUpgradeInfo again = new UserUpgradeInfo { id = "TANK3" };
+		again.LoadUpgradeInfo();
+		Assert.Equal(2, again.GetUpgradeValByKey("ARMOR"));
+		Assert.Equal(0, again.GetUpgradeValByKey("NITRO"));
+	}
+
+	[Fact]
+	public void UpgradeInfoSavesKeyValuePairsAndTakesGoldFromItsOwnKey()
+	{
+		PlayerPrefs.SetString("TankKitUserUpgradeInfo_X", "SHELL=3;GOLD=9;A=1=2;B");
+		PlayerPrefs.SetInt("GOLD", 4);
+		UserUpgradeInfo info = new UserUpgradeInfo { id = "X" };
+		info.LoadUpgradeInfo();
+		Assert.Equal(new object[] { 3, 4 }, new object[] { info.GetUpgradeValByKey("SHELL"), info.GetUpgradeValByKey("GOLD") });
+		Assert.Equal(2, info.upgradeInfoTable.Count);
+		info.upgradeInfoTable.Remove("SHELL");
+		info.SetUpgradeValByKey("GOLD", 12);
+		Assert.Equal("GOLD=12", PlayerPrefs.GetString("TankKitUserUpgradeInfo_X"));
+		Assert.Equal(12, PlayerPrefs.GetInt("GOLD"));
+		info.upgradeInfoTable.Clear();
+		Assert.Throws<NullReferenceException>(() => info.SetUpgradeValByKey("ARMOR", 1));
+	}
+
+	[Fact]
+	public void CopyToCopiesTheStatsButNotTheCounters()
+	{
+		TankInfo from = new TankInfo { id = "T9", prefabName = "Tank09", maxArmor = 300, reloadTime = 1.5f, bodyCenter = Vector3.up, bodyHeight = 0.7f, hitCount = 5, reSupplyCount = 6 };
+		TankInfo to = new TankInfo { hitCount = 1, reSupplyCount = 2 };
+		from.CopyTo(to);
+		Assert.Equal(new object[] { "T9", "Tank09", 300, 1.5f, Vector3.up, 0.7f, 1, 2 }, new object[] { to.id, to.prefabName, to.maxArmor, to.reloadTime, to.bodyCenter, to.bodyHeight, to.hitCount, to.reSupplyCount });
+	}
 }
