@@ -1,5 +1,5 @@
-// Stand-in for the script runtimes that Unity ships beside the engine (Boo.Lang and
-// UnityScript.Lang), with only what the game scripts call.
+// Stand-in for the Unity engine (not Unity itself): the script runtimes that Unity ships beside
+// the engine (Boo.Lang and UnityScript.Lang), with only what the game scripts call.
 using System;
 using System.Collections.Generic;
 

@@ -2,6 +2,14 @@ using System;
 using UnityEngine;
 using Xunit;
 
+/// <summary>Stands for the scene's aim display, which the player's shells report to.</summary>
+public class AimProbe : MonoBehaviour
+{
+	public Transform bullet;
+
+	void SetBullet(Transform shell) { bullet = shell; }
+}
+
 public class TankTests
 {
 	[Fact]
@@ -32,6 +40,7 @@ public class TankTests
 	public void KeysDriveTurnAimAndFireThePlayersTank(string scene)
 	{
 		Game.Load(scene);
+		AimProbe aim = (AimProbe)new GameObject("AimNew").AddComponent(typeof(AimProbe));
 		Host.Run(3);
 		TK_TankCtl tank = Array.Find(Game.All<TK_TankCtl>(), t => t.teamID == "Player");
 		Vector3 start = tank.transform.position;
@@ -50,7 +59,7 @@ public class TankTests
 		Assert.InRange(tank.gunCurRotation, 20f, 20.5f);
 		Host.HoldKey(KeyCode.Space, 1);
 		Host.Run(1);
-		Assert.Contains(Game.All<TK_Ball>(), b => b.motherTankCtl == tank);
+		Assert.Contains(Game.All<TK_Ball>(), b => b.motherTankCtl == tank && b.transform == aim.bullet);
 		Host.PressButton("Goto Menu");
 		Host.Run(1);
 		Assert.Equal("Menu", Application.loadedLevelName);
