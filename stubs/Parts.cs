@@ -113,7 +113,10 @@ namespace UnityEngine
 	{
 		public float fieldOfView = 60f;
 
-		public static Camera main { get { return (Camera)Object.FindObjectsOfType(typeof(Camera)).FirstOrDefault(); } }
+		public static Camera main
+		{
+			get { Object[] cameras = Object.FindObjectsOfType(typeof(Camera)); return cameras.Length > 0 ? (Camera)cameras[0] : null; }
+		}
 
 		float TanHalf { get { return (float)Math.Tan(fieldOfView * Math.PI / 360.0); } }
 
@@ -130,11 +133,6 @@ namespace UnityEngine
 			Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
 			return new Vector3((local.x / (local.z * TanHalf * aspect) + 1f) / 2f, (local.y / (local.z * TanHalf) + 1f) / 2f, local.z);
 		}
-	}
-
-	static class ArrayExtensions
-	{
-		internal static Object FirstOrDefault(this Object[] array) { return array.Length > 0 ? array[0] : null; }
 	}
 
 	public static class Time
