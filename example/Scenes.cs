@@ -152,7 +152,7 @@ public static class Scenes
 		for (int i = 0; i < 2; i++)
 		{
 			GameObject spot = new GameObject("EnemySpot" + i);
-			spot.transform.position = new Vector3(i == 0 ? -30 : 30, 0, -40);
+			spot.transform.position = new Vector3(i == 0 ? -20 : 20, 0, -30);
 			RandomMove move = Add<RandomMove>(spot);
 			move.Range = 10;
 			move.tmax = 300;

@@ -209,6 +209,17 @@ namespace UnityEngine
 
 		internal static void Reset() { touching.Clear(); }
 
+		/// <summary>Whether two colliders overlap: by their bounds, and within a sphere's world radius
+		/// of its centre (the other's nearest bounds point, or the sum of two radii).</summary>
+		static bool Touches(Collider a, Bounds ba, Collider b, Bounds bb)
+		{
+			if (!ba.Intersects(bb)) return false;
+			if (b is SphereCollider && !(a is SphereCollider)) return Touches(b, bb, a, ba);
+			if (!(a is SphereCollider)) return true;
+			if (b is SphereCollider) return Vector3.Distance(ba.center, bb.center) <= ba.extents.x + bb.extents.x;
+			return Vector3.Distance(bb.ClosestPoint(ba.center), ba.center) <= ba.extents.x;
+		}
+
 		/// <summary>Sends trigger and collision messages for every pair of overlapping colliders with
 		/// a rigidbody between them; objects made in this frame join the next step.</summary>
 		internal static void Step()
@@ -222,7 +233,7 @@ namespace UnityEngine
 			{
 				for (int j = i + 1; j < cs.Count; j++)
 				{
-					if ((!bodies[i] && !bodies[j]) || bodies[i] == bodies[j] || !bounds[i].Intersects(bounds[j])) continue;
+					if ((!bodies[i] && !bodies[j]) || bodies[i] == bodies[j] || !Touches(cs[i], bounds[i], cs[j], bounds[j])) continue;
 					Tuple<Collider, Collider> pair = Tuple.Create(cs[i], cs[j]);
 					now.Add(pair);
 					bool trigger = cs[i].isTrigger || cs[j].isTrigger;

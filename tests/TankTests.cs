@@ -153,10 +153,13 @@ public class TankTests
 		Game.Tanks();
 		Events events = new Events();
 		TK_TankCtl tank = Game.Spawn("Blue", Vector3.zero, 0, events);
-		Game.Spawn("Red", new Vector3(30, 0, 0), 0, new Events());
+		TK_TankCtl other = Game.Spawn("Red", new Vector3(37, 0, 37), 0, new Events());
 		TK_ItemCtl item = (TK_ItemCtl)Game.Box("Gold", new Vector3(0, 0, 8), Vector3.one).AddComponent(typeof(TK_ItemCtl));
 		item.target = tank.transform;
 		Host.Run(4);
+		Assert.False(events.Has("OnDetectTank"));
+		other.transform.position = new Vector3(30, 0, 0);
+		Host.Run(2);
 		Assert.True(events.Has("OnDetectTank:Detect Tank"));
 		Assert.True(events.Has("OnDetectItem:Detect Item"));
 	}
@@ -191,7 +194,7 @@ public class TankTests
 		Assert.Equal(2, enemies.Length);
 		Assert.Matches("^TANK([0-9]|1[01])$", enemies[0].tankInfoID);
 		Assert.IsType<TKD_ManualDCtl>(enemies[0].CallBackFunction);
-		Assert.InRange(enemies[0].finalMoveTarget.x, -40f, -20f);
+		Assert.InRange(enemies[0].finalMoveTarget.x, -30f, -10f);
 		Assert.True(Game.RunUntil(() => player.currentArmor < 100, 1500));
 		Assert.Contains(player.transform, Array.ConvertAll(enemies, e => e.aimTarget));
 	}
