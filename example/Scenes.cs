@@ -69,7 +69,7 @@ public static class Scenes
 		return agent;
 	}
 
-	/// <summary>A wall across the plane; the manager's route goes round its west end.</summary>
+	/// <summary>A wall across the plane; the manager's routes between its three waypoints go round its west end.</summary>
 	static void Waypoints(string scene)
 	{
 		Camera(new Vector3(50, 100, 30));
@@ -86,10 +86,14 @@ public static class Scenes
 			Vector3 pos = scene == "Grid Type Demo" ? manager.GetPositionByGridIdx(0, i + 1) : new Vector3(8, 0, 35 + 15 * i);
 			manager.waypointArray[i] = manager.SpawnWaypoint(pos);
 		}
-		WPG_Path route = new WPG_Path();
-		route.name = "WP #0_WP #2";
-		route.nodeArray = manager.waypointArray;
-		manager.pathArray = new WPG_Path[] { route };
+		manager.pathArray = new WPG_Path[3];
+		for (int i = 0; i < 3; i++)
+		{
+			int from = i / 2, to = from + 1 + i % 2;
+			manager.pathArray[i] = new WPG_Path();
+			manager.pathArray[i].name = "WP #" + from + "_WP #" + to;
+			manager.pathArray[i].nodeArray = manager.waypointArray[from..(to + 1)];
+		}
 		Add<WG_AgentCtl>(Agent(new Vector3(50, 1, 30)));
 	}
 

@@ -244,6 +244,7 @@ public class GuideTests
 		Assert.Equal(new object[] { north, wp2, wp1, wp0, south }, path.ToArray());
 		Assert.True(manager.GetPath(new Vector3(4, 1, 49), new Vector3(12, 1, 51), path));
 		Assert.Equal(new object[] { new Vector3(4, 1, 49), wp1, new Vector3(12, 1, 51) }, path.ToArray());
+		manager.pathTable.Remove("WP #1_WP #2");
 		Assert.False(manager.GetPath(new Vector3(8, 1, 48), north, path));
 		manager.bidirectionalOnly = false;
 		Assert.False(manager.GetPath(north, south, path));
