@@ -21,7 +21,6 @@ namespace UnityEngine
 		/// <summary>Clears the scene, assets, preferences, time and input, then loads a scene.</summary>
 		public static void Start(string scene, int seed)
 		{
-			foreach (GameObject go in objects.ToArray()) Object.DestroyImmediate(go);
 			Resources.assets.Clear();
 			PlayerPrefs.values.Clear();
 			Physics.Reset();
