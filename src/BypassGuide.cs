@@ -100,9 +100,8 @@ public class BypassGuide : MonoBehaviour
                             GetComponent<Renderer>().bounds.center.z +
                             GetComponent<Renderer>().bounds.extents.z + agentWidth));
         }else {
-            // Integer division: with 6 pins each step is 60 degrees, but with 7 it is 51, so the
-            // ring does not close evenly.
-            int radian = 360 / numberOfGuidePin;
+            // Each step is an equal share of the full turn, so the ring closes evenly.
+            float radian = 360f / numberOfGuidePin;
             var tmpCompass = new GameObject("TempCompass");
             var newGuidePosVec3 = new Vector3();
             newGuidePosVec3 = new Vector3

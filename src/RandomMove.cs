@@ -24,7 +24,7 @@ public class RandomMove : MonoBehaviour
 
 	public virtual void Start()
 	{
-		if (reloadTime != 0)
+		if (reloadTime != 0 && (bool)myTankCtl)
 		{
 			myTankCtl.tutor_reloadTime = reloadTime;
 		}
@@ -38,7 +38,7 @@ public class RandomMove : MonoBehaviour
 	{
 		// A nonzero reloadTime is reapplied every frame, so it keeps overriding the tank's value;
 		// zero leaves the tank's own value alone.
-		if (reloadTime != 0)
+		if (reloadTime != 0 && (bool)myTankCtl)
 		{
 			myTankCtl.tutor_reloadTime = reloadTime;
 		}

@@ -46,8 +46,9 @@ public class TK_DummyTankCtl : MonoBehaviour{
 
 		// The first contact with anything other than the object named "Terrain" fails the spawn
 		// spot at once.
-		if(collision.gameObject.name != "Terrain"){
+		if(enabled && collision.gameObject.name != "Terrain"){
 			callbackF.Call(new object[]{false, tankID, teamID, tankInfoID, pos, rot});
+			enabled = false;
 			Destroy(gameObject);
 		}else{
 			collArray.Push(collision);

@@ -479,7 +479,7 @@ public class TK_TankCtl : MonoBehaviour
 	{
 		Vector3 lhs = Vector3.Cross(fwd, targetDir);
 		float num = Vector3.Dot(lhs, up);
-		return (!(num > 0f)) ? ((num < 0f) ? (-1) : 0) : 1;
+		return (!(num > 0f)) ? ((num < 0f) ? (-1) : 1) : 1;
 	}
 
 	/// <summary>
@@ -581,6 +581,10 @@ public class TK_TankCtl : MonoBehaviour
 				else if (!(currentVelocity >= 0f))
 				{
 					currentVelocity += acceleration * Time.deltaTime * 0.5f;
+				}
+				if (!(currentFuel <= 0f))
+				{
+					currentFuel -= Time.deltaTime;
 				}
 				if (!(currentFuel > 0f))
 				{
@@ -997,7 +1001,6 @@ public class TK_TankCtl : MonoBehaviour
 		compass.LookAt(target);
 		Vector3 vector = default(Vector3);
 		Vector3 vector2 = default(Vector3);
-		RaycastHit hitInfo = default(RaycastHit);
 		vector = new Vector3(from.x, from.y + 1.2f, from.z);
 		vector2 = new Vector3(target.x, target.y + 1.2f, target.z);
 		int num = default(int);
@@ -1006,9 +1009,12 @@ public class TK_TankCtl : MonoBehaviour
 		{
 			Vector3 vector3 = default(Vector3);
 			vector3 = compass.TransformDirection(Vector3.left) * radius * (float)(num - 1);
-			if (Physics.Raycast(vector + vector3, vector2 - vector, out hitInfo, Vector3.Distance(vector, vector2)) && !(WG_Waypoint)hitInfo.transform.gameObject.GetComponent(typeof(WG_Waypoint)))
+			foreach (RaycastHit hitInfo in Physics.RaycastAll(vector + vector3, vector2 - vector, Vector3.Distance(vector, vector2)))
 			{
-				return false;
+				if (!(WG_Waypoint)hitInfo.transform.gameObject.GetComponent(typeof(WG_Waypoint)))
+				{
+					return false;
+				}
 			}
 			num++;
 		}

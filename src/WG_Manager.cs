@@ -91,6 +91,7 @@ public class DijkstraGraph {
 	public virtual void BuildSpanningTree (string from, string to) {
 		fromIdx = GetIdx(from);
 		toIdx = GetIdx(to);
+		BuildWeightArray();
 		int i;
 		
 		bool[] known = new bool[nameTable.Count];		
@@ -391,7 +392,6 @@ public class WG_Manager : MonoBehaviour {
 		
 		Vector3 startPos;
 		Vector3 endPos;
-		RaycastHit hit = new RaycastHit();
 		WG_Waypoint tmpClt = null;
 
 		// Collosion Check
@@ -406,7 +406,7 @@ public class WG_Manager : MonoBehaviour {
 		// radius forward, check the full width of the agent.
 		for (i=0; i<3; i++) {
 			pos = compass.TransformDirection(Vector3.left)*radius*(i-1) + compass.TransformDirection(Vector3.forward)*radius;
-			if( Physics.Raycast(startPos+pos, endPos-startPos, out hit, Vector3.Distance(startPos, endPos), mask) ) {
+			foreach (RaycastHit hit in Physics.RaycastAll(startPos+pos, endPos-startPos, Vector3.Distance(startPos, endPos), mask)) {
 				tmpClt = hit.transform.gameObject.GetComponent(typeof(WG_Waypoint)) as WG_Waypoint;
 				// Hits on waypoint colliders are ignored; any other hit on the mask layers blocks
 				// the move.

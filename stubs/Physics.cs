@@ -172,24 +172,38 @@ namespace UnityEngine
 			return Cast(origin, direction, out hitInfo, maxDistance, layerMask, true);
 		}
 
+		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance)
+		{
+			return RaycastAll(origin, direction, maxDistance, DefaultRaycastLayers);
+		}
+
+		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
+		{
+			return Hits(origin, direction, maxDistance, layerMask, true).ToArray();
+		}
+
 		/// <summary>The nearest hit within the distance among enabled colliders of scene objects.</summary>
 		internal static bool Cast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask, bool triggers)
 		{
 			hitInfo = new RaycastHit();
+			foreach (RaycastHit hit in Hits(origin, direction, maxDistance, layerMask, triggers))
+				if ((object)hitInfo.collider == null || hit.distance <= hitInfo.distance) hitInfo = hit;
+			return (object)hitInfo.collider != null;
+		}
+
+		/// <summary>Every hit within the distance among enabled colliders of scene objects.</summary>
+		static List<RaycastHit> Hits(Vector3 origin, Vector3 direction, float maxDistance, int layerMask, bool triggers)
+		{
+			List<RaycastHit> hits = new List<RaycastHit>();
 			Vector3 dir = direction.normalized;
-			if (dir == Vector3.zero) return false;
-			float best = maxDistance;
+			if (dir == Vector3.zero) return hits;
 			foreach (Collider c in Colliders())
 			{
 				if ((layerMask & (1 << c.gameObject.layer)) == 0 || (c.isTrigger && !triggers)) continue;
 				float t = c.Intersect(origin, dir);
-				if (t >= 0 && t <= best)
-				{
-					best = t;
-					hitInfo = new RaycastHit { point = origin + dir * t, distance = t, collider = c };
-				}
+				if (t >= 0 && t <= maxDistance) hits.Add(new RaycastHit { point = origin + dir * t, distance = t, collider = c });
 			}
-			return (object)hitInfo.collider != null;
+			return hits;
 		}
 
 		internal static List<Collider> Colliders()

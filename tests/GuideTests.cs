@@ -71,6 +71,7 @@ public class GuideTests
 		Assert.Equal(new object[] { "B", "C", "A" }, Items(graph.GetPath("B", "A")));
 		Assert.Equal(new object[] { "A", "B", "C" }, Items(graph.GetPath("A", "C")));
 		Assert.Equal(new object[] { "A", "Z" }, Items(graph.GetPath("A", "Z")));
+		Assert.Equal(new object[] { "A", "Q" }, Items(graph.GetPath("A", "Q")));
 	}
 
 	[Fact]
@@ -254,5 +255,8 @@ public class GuideTests
 		Assert.Equal(2, manager.CheckShortCut(south, route, 1));
 		Assert.Equal(4, manager.CheckShortCut(wp2, route, 1));
 		Assert.Equal(3, manager.CheckShortCut(new Vector3(50, 1, 45), route, 3));
+		manager.agentHeight = 4;
+		manager.SpawnWaypoint(new Vector3(30, 0, 46));
+		Assert.False(manager.CanIGoThere(new Vector3(30, 1, 40), new Vector3(30, 1, 60), 0.1f));
 	}
 }

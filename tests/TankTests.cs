@@ -188,6 +188,7 @@ public class TankTests
 	public void EnemyPatrolsSpawnMoveAimAtThePlayerAndFire()
 	{
 		Game.Load("Tutorial");
+		GameObject.Find("EnemySpot0").GetComponent<RandomMove>().reloadTime = 3;
 		Host.Run(2);
 		TK_TankCtl player = Array.Find(Game.All<TK_TankCtl>(), t => t.teamID == "Player");
 		TK_TankCtl[] enemies = Array.FindAll(Game.All<TK_TankCtl>(), t => t.teamID == "Enemy");
@@ -195,6 +196,7 @@ public class TankTests
 		Assert.Matches("^TANK([0-9]|1[01])$", enemies[0].tankInfoID);
 		Assert.IsType<TKD_ManualDCtl>(enemies[0].CallBackFunction);
 		Assert.InRange(enemies[0].finalMoveTarget.x, -30f, -10f);
+		Assert.Equal(3, Array.Find(enemies, e => e.finalMoveTarget.x < 0).tutor_reloadTime);
 		Assert.True(Game.RunUntil(() => player.currentArmor < 100, 1500));
 		Assert.Contains(player.transform, Array.ConvertAll(enemies, e => e.aimTarget));
 	}
@@ -329,13 +331,13 @@ public class TankTests
 	}
 
 	[Fact]
-	public void ATankBacksOntoAPointCloseBehindAndReportsWhenReverseRunsOutOfFuel()
+	public void ATankBacksOntoAPointCloseBehindAndReportsWhenItRunsOutOfFuelInEitherGear()
 	{
 		Game.Tanks();
 		Events events = new Events();
 		TK_TankCtl tank = Game.Spawn("Blue", Vector3.zero, 0, events);
 		Host.Run(2);
-		tank.SetMoveTarget(new Vector3(0.5f, 0, -8));
+		tank.SetMoveTarget(new Vector3(0, 0, -8));
 		Assert.True(Game.RunUntil(() => events.Has("OnMoveDone"), 600));
 		Assert.InRange(tank.transform.position.z, -10f, -6f);
 		Assert.InRange(Vector3.Angle(Vector3.forward, tank.transform.forward), 0f, 10f);
@@ -344,6 +346,10 @@ public class TankTests
 		Assert.True(Game.RunUntil(() => events.Has("OnOutOfGas"), 30));
 		Assert.Equal(0f, tank.currentFuel);
 		Assert.False(tank.moveFlag);
+		events.log.Clear();
+		tank.currentFuel = 0.2f;
+		tank.SetMoveTarget(new Vector3(0.5f, 0, 20));
+		Assert.True(Game.RunUntil(() => events.Has("OnOutOfGas"), 30));
 	}
 
 	[Fact]
@@ -371,6 +377,9 @@ public class TankTests
 		Assert.Equal(bypassing.lastBypassGuideCtl, GameObject.Find("Rock").GetComponent<BypassGuide>());
 		Assert.InRange(Vector3.Distance(bypassing.transform.position, new Vector3(30, 0, 40)), 0f, 2.5f);
 		Assert.False(events.Has("OnCollision") || other.Has("OnCollision"));
+		manager.agentHeight = 4;
+		manager.SpawnWaypoint(new Vector3(0, 0, 16));
+		Assert.False(tank.CanIGoThere(new Vector3(0, 0, 10), new Vector3(0, 0, 30), 0.1f));
 	}
 
 	[Fact]
