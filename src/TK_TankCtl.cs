@@ -479,7 +479,7 @@ public class TK_TankCtl : MonoBehaviour
 	{
 		Vector3 lhs = Vector3.Cross(fwd, targetDir);
 		float num = Vector3.Dot(lhs, up);
-		return (!(num > 0f)) ? ((num < 0f) ? (-1) : 1) : 1;
+		return (num < 0f) ? (-1) : 1;
 	}
 
 	/// <summary>
