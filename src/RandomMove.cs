@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityScript.Lang;
 
@@ -52,7 +51,7 @@ public class RandomMove : MonoBehaviour
 			if (myTankCtl == null && tankMngObj != null)
 			{
 				// Random.Range with ints excludes the upper bound, so the name ends in 0 to 11.
-				myTankCtl = tankMngObj.SpawnTank("EnemyTank", "Enemy", RuntimeServices.op_Addition("TANK", UnityEngine.Random.Range(0, 12)), transform.position, UnityEngine.Quaternion.identity);
+				myTankCtl = tankMngObj.SpawnTank("EnemyTank", "Enemy", "TANK" + UnityEngine.Random.Range(0, 12), transform.position, UnityEngine.Quaternion.identity);
 				myTankCtl.CallBackFunction = manual.CallBackFunc;
 				myTankCtl.autoFireFlag = true;
 			}

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityScript.Lang;
 
@@ -212,23 +211,23 @@ public class TK_TankCtl : MonoBehaviour
 		// The random suffix makes this tank's name unique for a moment, so the path lookups below
 		// find this tank's own model and not a same-named one. The name is restored once the
 		// lookups are done, and ProcessHit repeats the same trick.
-		this.gameObject.name = (RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.gameObject.name, "_"), UnityEngine.Random.value) as string);
-		leftTrack = (GameObject.Find(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.gameObject.name, "/"), text), "_Model_Track"), "/LeftTrack")).GetComponent(typeof(TK_MoveTrack)) as TK_MoveTrack);
-		rightTrack = (GameObject.Find(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.gameObject.name, "/"), text), "_Model_Track"), "/RightTrack")).GetComponent(typeof(TK_MoveTrack)) as TK_MoveTrack);
-		gunObj = GameObject.Find(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.gameObject.name, "/"), text), "_Model_Track"), "/Turret"), "/Cannon").ToString());
+		this.gameObject.name = this.gameObject.name + "_" + UnityEngine.Random.value;
+		leftTrack = (GameObject.Find(this.gameObject.name + "/" + text + "_Model_Track/LeftTrack").GetComponent(typeof(TK_MoveTrack)) as TK_MoveTrack);
+		rightTrack = (GameObject.Find(this.gameObject.name + "/" + text + "_Model_Track/RightTrack").GetComponent(typeof(TK_MoveTrack)) as TK_MoveTrack);
+		gunObj = GameObject.Find(this.gameObject.name + "/" + text + "_Model_Track/Turret/Cannon");
 		if (gunObj == null)
 		{
-			gunObj = GameObject.Find(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.gameObject.name, "/"), text), "_Model_Track"), "/Cannon"));
+			gunObj = GameObject.Find(this.gameObject.name + "/" + text + "_Model_Track/Cannon");
 		}
-		turretObj = GameObject.Find(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.gameObject.name, "/"), text), "_Model_Track"), "/Turret"));
+		turretObj = GameObject.Find(this.gameObject.name + "/" + text + "_Model_Track/Turret");
 		GameObject gameObject2 = default(GameObject);
 		if (turretObj != null)
 		{
-			gameObject2 = GameObject.Find(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.gameObject.name, "/"), text), "_Model_Track"), "/Turret"), "/Cannon"), "/FirePoint").ToString());
+			gameObject2 = GameObject.Find(this.gameObject.name + "/" + text + "_Model_Track/Turret/Cannon/FirePoint");
 		}
 		else
 		{
-			gameObject2 = GameObject.Find(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.gameObject.name, "/"), text), "_Model_Track"), "/Cannon"), "/FirePoint"));
+			gameObject2 = GameObject.Find(this.gameObject.name + "/" + text + "_Model_Track/Cannon/FirePoint");
 		}
 		spawnPoint = gameObject2.transform;
 		if (teamID == "Player")
@@ -240,7 +239,7 @@ public class TK_TankCtl : MonoBehaviour
 				gameObject3.SendMessage("SetTextInfo", flowTextObj, SendMessageOptions.DontRequireReceiver);
 			}
 		}
-		bodyObj = GameObject.Find(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.gameObject.name, "/"), text), "_Model_Track/Body"));
+		bodyObj = GameObject.Find(this.gameObject.name + "/" + text + "_Model_Track/Body");
 		this.gameObject.name = text;
 		Vector3 vector = default(Vector3);
 		// Trail emitters sit 3 units behind each track and 1 unit outward. FixedUpdate moves them
@@ -259,7 +258,7 @@ public class TK_TankCtl : MonoBehaviour
 		maxArmor = currentArmor;
 		readyToFireFlag = false;
 		initFinishFlag = true;
-		SendEventToMother(TK_EVENT.OnHello, this.gameObject, RuntimeServices.op_Addition("I'm here...", this.gameObject.name) as string);
+		SendEventToMother(TK_EVENT.OnHello, this.gameObject, "I'm here..." + this.gameObject.name);
 		// A lower center of mass and extra drag keep the body steady on slopes.
 		GetComponent<Rigidbody>().centerOfMass = new Vector3(0f, -0.5f, 0f);
 		GetComponent<Rigidbody>().drag = 2f;
@@ -387,7 +386,7 @@ public class TK_TankCtl : MonoBehaviour
 	{
 		if ("Terrain" != collision.gameObject.transform.gameObject.name && !(BypassGuide)collision.gameObject.GetComponent(typeof(BypassGuide)))
 		{
-			SendEventToMother(TK_EVENT.OnCollision, collision.gameObject, RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.gameObject.name, " Hit by OnCollisionEnter with "), collision.gameObject.transform.gameObject.name) as string);
+			SendEventToMother(TK_EVENT.OnCollision, collision.gameObject, this.gameObject.name + " Hit by OnCollisionEnter with " + collision.gameObject.transform.gameObject.name);
 			currentVelocity = 0f;
 			gearStatus = 0;
 			collisionInfo = collision;
@@ -591,7 +590,7 @@ public class TK_TankCtl : MonoBehaviour
 					currentFuel = 0f;
 					gearStatus = 0;
 					moveFlag = false;
-					SendEventToMother(TK_EVENT.OnOutOfGas, this.gameObject, RuntimeServices.op_Addition("No gas for move...", this.gameObject.name) as string);
+					SendEventToMother(TK_EVENT.OnOutOfGas, this.gameObject, "No gas for move..." + this.gameObject.name);
 				}
 			}
 			else if (gearStatus == -1)
@@ -620,7 +619,7 @@ public class TK_TankCtl : MonoBehaviour
 					currentFuel = 0f;
 					gearStatus = 0;
 					moveFlag = false;
-					SendEventToMother(TK_EVENT.OnOutOfGas, this.gameObject, RuntimeServices.op_Addition("No gas for move...", this.gameObject.name) as string);
+					SendEventToMother(TK_EVENT.OnOutOfGas, this.gameObject, "No gas for move..." + this.gameObject.name);
 				}
 			}
 			else if (!(currentVelocity <= 0f))
@@ -728,7 +727,7 @@ public class TK_TankCtl : MonoBehaviour
 		}
 		else
 		{
-			Debug.Log(RuntimeServices.op_Addition("in TankCtl, no CallBackFunction available... in SendEventToMother, gameObject.name = ", this.gameObject.name) as string);
+			Debug.Log("in TankCtl, no CallBackFunction available... in SendEventToMother, gameObject.name = " + this.gameObject.name);
 		}
 	}
 
@@ -897,7 +896,7 @@ public class TK_TankCtl : MonoBehaviour
 		{
 			moveFlag = false;
 			gearStatus = 0;
-			SendEventToMother(TK_EVENT.OnMoveDone, this.gameObject, RuntimeServices.op_Addition("I'm arrive at moving target.", this.gameObject.name) as string);
+			SendEventToMother(TK_EVENT.OnMoveDone, this.gameObject, "I'm arrive at moving target." + this.gameObject.name);
 		}
 	}
 
@@ -1235,7 +1234,7 @@ public class TK_TankCtl : MonoBehaviour
 		{
 			currentArmor = 0;
 		}
-		SendEventToMother(TK_EVENT.OnHit, fromTkCtl.gameObject, RuntimeServices.op_Addition(RuntimeServices.op_Addition(hitPart, ","), hitRegion) as string);
+		SendEventToMother(TK_EVENT.OnHit, fromTkCtl.gameObject, hitPart + "," + hitRegion);
 		// Smoke appears when armor drops below half. SetFire only creates it once, and FixedUpdate
 		// removes it if armor rises above half again.
 		if (maxArmor / 2 > currentArmor)
@@ -1247,15 +1246,15 @@ public class TK_TankCtl : MonoBehaviour
 			return;
 		}
 		string text = this.gameObject.name;
-		this.gameObject.name = (RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.gameObject.name, "_"), UnityEngine.Random.value) as string);
+		this.gameObject.name = this.gameObject.name + "_" + UnityEngine.Random.value;
 		leftTrack.GearStatus = 0;
 		rightTrack.GearStatus = 0;
-		UnityEngine.Object.Destroy(GameObject.Find(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.gameObject.name, "/"), text), "_Model_Track")));
+		UnityEngine.Object.Destroy(GameObject.Find(this.gameObject.name + "/" + text + "_Model_Track"));
 		this.gameObject.name = text;
 		GameObject gameObject = default(GameObject);
 		// The wreck prefab is looked up by the original tank name plus "_damaged" under
 		// DamagedTank, so a prefab with that name has to exist.
-		gameObject = (UnityEngine.Object.Instantiate(tankMngObj.GetGameObjectByName(RuntimeServices.op_Addition(RuntimeServices.op_Addition("TankKit Resource/DamagedTank/", this.gameObject.name), "_damaged")) as GameObject, this.transform.position, this.transform.rotation) as GameObject);
+		gameObject = (UnityEngine.Object.Instantiate(tankMngObj.GetGameObjectByName("TankKit Resource/DamagedTank/" + this.gameObject.name + "_damaged") as GameObject, this.transform.position, this.transform.rotation) as GameObject);
 		gameObject.transform.parent = this.gameObject.transform;
 		destroyedFlag = true;
 		tankMngObj.PlaySoundAtPosition(2, transform.position);
@@ -1267,7 +1266,7 @@ public class TK_TankCtl : MonoBehaviour
 		boxCollider = (GetComponent(typeof(BoxCollider)) as BoxCollider);
 		rigidbody.drag = 20f;
 		boxCollider.enabled = false;
-		SendEventToMother(TK_EVENT.OnBye, this.gameObject, RuntimeServices.op_Addition("I'm Die...", this.gameObject.name) as string);
+		SendEventToMother(TK_EVENT.OnBye, this.gameObject, "I'm Die..." + this.gameObject.name);
 	}
 
 	public virtual bool Fire()

@@ -99,7 +99,7 @@ public class WG_Waypoint : MonoBehaviour
                 int num = 0;
                 while (num < array.length)
                 {
-                    if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(array[num], raycastHit.transform.gameObject))
+                    if ((array[num] as GameObject) == raycastHit.transform.gameObject)
                     {
                         break;
                     }
