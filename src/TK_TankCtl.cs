@@ -154,7 +154,7 @@ public class TK_TankCtl : MonoBehaviour
 
 	public virtual void OnDestroy()
 	{
-		if ((bool)flowTextObj)
+		if (flowTextObj)
 		{
 			UnityEngine.Object.Destroy(flowTextObj);
 		}
@@ -162,146 +162,129 @@ public class TK_TankCtl : MonoBehaviour
 
 	public virtual void SetFlowText(string txt)
 	{
-		GUIText gUIText = default(GUIText);
-		gUIText = (flowTextObj.GetComponent(typeof(GUIText)) as GUIText);
-		gUIText.text = txt;
+		GUIText flowText = flowTextObj.GetComponent(typeof(GUIText)) as GUIText;
+		flowText.text = txt;
 	}
 
 	public virtual void Start()
 	{
-		tankMngObj = (GameObject.Find("TankKitManager").GetComponent(typeof(TK_Manager)) as TK_Manager);
-		audioCtl = (this.gameObject.AddComponent(typeof(AudioSource)) as AudioSource);
+		tankMngObj = GameObject.Find("TankKitManager").GetComponent(typeof(TK_Manager)) as TK_Manager;
+		audioCtl = gameObject.AddComponent(typeof(AudioSource)) as AudioSource;
 		audioCtl.clip = tankMngObj.soundClip[3];
 		audioCtl.loop = true;
 		audioCtl.volume = 0f;
 		audioCtl.Play();
-		GameObject gameObject = default(GameObject);
-		flowTextObj = (gameObject = new GameObject("FlowText"));
-		ObjectLabel objectLabel = default(ObjectLabel);
-		GUIText gUIText = default(GUIText);
-		gUIText = (gameObject.AddComponent(typeof(GUIText)) as GUIText);
-		gUIText.text = this.gameObject.name;
-		objectLabel = (gameObject.AddComponent(typeof(ObjectLabel)) as ObjectLabel);
+		GameObject newObj = new GameObject("FlowText");
+		flowTextObj = newObj;
+		GUIText flowText = newObj.AddComponent(typeof(GUIText)) as GUIText;
+		flowText.text = gameObject.name;
+		ObjectLabel objectLabel = newObj.AddComponent(typeof(ObjectLabel)) as ObjectLabel;
 		objectLabel.target = transform;
-		gameObject = new GameObject("HawkEye");
+		newObj = new GameObject("HawkEye");
 		// Layer 2 is Unity's Ignore Raycast layer, so the sensor spheres don't block the aim and
 		// path raycasts.
-		gameObject.layer = 2;
-		gameObject.transform.parent = this.gameObject.transform;
-		gameObject.transform.localPosition = Vector3.zero;
-		TK_RadarCtl tK_RadarCtl = default(TK_RadarCtl);
-		tK_RadarCtl = (gameObject.AddComponent(typeof(TK_RadarCtl)) as TK_RadarCtl);
-		tK_RadarCtl.motherCtl = this;
-		tK_RadarCtl.filter = 1;
-		SphereCollider sphereCollider = default(SphereCollider);
-		sphereCollider = (gameObject.AddComponent(typeof(SphereCollider)) as SphereCollider);
+		newObj.layer = 2;
+		newObj.transform.parent = gameObject.transform;
+		newObj.transform.localPosition = Vector3.zero;
+		TK_RadarCtl radarCtl = newObj.AddComponent(typeof(TK_RadarCtl)) as TK_RadarCtl;
+		radarCtl.motherCtl = this;
+		radarCtl.filter = 1;
+		SphereCollider sphereCollider = newObj.AddComponent(typeof(SphereCollider)) as SphereCollider;
 		sphereCollider.radius = hawkeyeRadius;
 		sphereCollider.isTrigger = true;
-		gameObject = new GameObject("Magnet");
-		gameObject.layer = 2;
-		gameObject.transform.parent = this.gameObject.transform;
-		gameObject.transform.localPosition = Vector3.zero;
-		tK_RadarCtl = (gameObject.AddComponent(typeof(TK_RadarCtl)) as TK_RadarCtl);
-		tK_RadarCtl.motherCtl = this;
-		tK_RadarCtl.filter = 2;
-		sphereCollider = (gameObject.AddComponent(typeof(SphereCollider)) as SphereCollider);
+		newObj = new GameObject("Magnet");
+		newObj.layer = 2;
+		newObj.transform.parent = gameObject.transform;
+		newObj.transform.localPosition = Vector3.zero;
+		radarCtl = newObj.AddComponent(typeof(TK_RadarCtl)) as TK_RadarCtl;
+		radarCtl.motherCtl = this;
+		radarCtl.filter = 2;
+		sphereCollider = newObj.AddComponent(typeof(SphereCollider)) as SphereCollider;
 		sphereCollider.radius = magnetRadius;
 		sphereCollider.isTrigger = true;
-		string text = this.gameObject.name;
+		string modelName = gameObject.name;
 		// The random suffix makes this tank's name unique for a moment, so the path lookups below
 		// find this tank's own model and not a same-named one. The name is restored once the
 		// lookups are done, and ProcessHit repeats the same trick.
-		this.gameObject.name = this.gameObject.name + "_" + UnityEngine.Random.value;
-		leftTrack = (GameObject.Find(this.gameObject.name + "/" + text + "_Model_Track/LeftTrack").GetComponent(typeof(TK_MoveTrack)) as TK_MoveTrack);
-		rightTrack = (GameObject.Find(this.gameObject.name + "/" + text + "_Model_Track/RightTrack").GetComponent(typeof(TK_MoveTrack)) as TK_MoveTrack);
-		gunObj = GameObject.Find(this.gameObject.name + "/" + text + "_Model_Track/Turret/Cannon");
+		gameObject.name = gameObject.name + "_" + UnityEngine.Random.value;
+		leftTrack = GameObject.Find(gameObject.name + "/" + modelName + "_Model_Track/LeftTrack").GetComponent(typeof(TK_MoveTrack)) as TK_MoveTrack;
+		rightTrack = GameObject.Find(gameObject.name + "/" + modelName + "_Model_Track/RightTrack").GetComponent(typeof(TK_MoveTrack)) as TK_MoveTrack;
+		gunObj = GameObject.Find(gameObject.name + "/" + modelName + "_Model_Track/Turret/Cannon");
 		if (gunObj == null)
 		{
-			gunObj = GameObject.Find(this.gameObject.name + "/" + text + "_Model_Track/Cannon");
+			gunObj = GameObject.Find(gameObject.name + "/" + modelName + "_Model_Track/Cannon");
 		}
-		turretObj = GameObject.Find(this.gameObject.name + "/" + text + "_Model_Track/Turret");
-		GameObject gameObject2 = default(GameObject);
+		turretObj = GameObject.Find(gameObject.name + "/" + modelName + "_Model_Track/Turret");
+		GameObject foundObj;
 		if (turretObj != null)
 		{
-			gameObject2 = GameObject.Find(this.gameObject.name + "/" + text + "_Model_Track/Turret/Cannon/FirePoint");
+			foundObj = GameObject.Find(gameObject.name + "/" + modelName + "_Model_Track/Turret/Cannon/FirePoint");
 		}
 		else
 		{
-			gameObject2 = GameObject.Find(this.gameObject.name + "/" + text + "_Model_Track/Cannon/FirePoint");
+			foundObj = GameObject.Find(gameObject.name + "/" + modelName + "_Model_Track/Cannon/FirePoint");
 		}
-		spawnPoint = gameObject2.transform;
+		spawnPoint = foundObj.transform;
 		if (teamID == "Player")
 		{
-			GameObject gameObject3 = GameObject.Find("AimNew");
-			if (gameObject3 != null)
+			GameObject aimObj = GameObject.Find("AimNew");
+			if (aimObj != null)
 			{
-				gameObject3.SendMessage("SetGunPoint", spawnPoint, SendMessageOptions.DontRequireReceiver);
-				gameObject3.SendMessage("SetTextInfo", flowTextObj, SendMessageOptions.DontRequireReceiver);
+				aimObj.SendMessage("SetGunPoint", spawnPoint, SendMessageOptions.DontRequireReceiver);
+				aimObj.SendMessage("SetTextInfo", flowTextObj, SendMessageOptions.DontRequireReceiver);
 			}
 		}
-		bodyObj = GameObject.Find(this.gameObject.name + "/" + text + "_Model_Track/Body");
-		this.gameObject.name = text;
-		Vector3 vector = default(Vector3);
+		bodyObj = GameObject.Find(gameObject.name + "/" + modelName + "_Model_Track/Body");
+		gameObject.name = modelName;
 		// Trail emitters sit 3 units behind each track and 1 unit outward. FixedUpdate moves them
 		// in front when the tank reverses.
-		vector = leftTrack.gameObject.transform.position - leftTrack.gameObject.transform.forward * 3f - leftTrack.gameObject.transform.right;
-		gameObject = (UnityEngine.Object.Instantiate(tankMngObj.GetGameObjectByName("TankKit Resource/Etc/Tank_SmokeTrail") as GameObject, vector, Quaternion.identity) as GameObject);
-		gameObject.transform.parent = leftTrack.gameObject.transform;
-		leftTrackPaticle = (gameObject.GetComponent(typeof(ParticleSystem)) as ParticleSystem);
-		vector = rightTrack.gameObject.transform.position - rightTrack.gameObject.transform.forward * 3f + rightTrack.gameObject.transform.right;
-		gameObject = (UnityEngine.Object.Instantiate(tankMngObj.GetGameObjectByName("TankKit Resource/Etc/Tank_SmokeTrail") as GameObject, vector, Quaternion.identity) as GameObject);
-		gameObject.transform.parent = rightTrack.gameObject.transform;
-		rightTrackPaticle = (gameObject.GetComponent(typeof(ParticleSystem)) as ParticleSystem);
+		Vector3 trailPos = leftTrack.gameObject.transform.position - leftTrack.gameObject.transform.forward * 3f - leftTrack.gameObject.transform.right;
+		newObj = UnityEngine.Object.Instantiate(tankMngObj.GetGameObjectByName("TankKit Resource/Etc/Tank_SmokeTrail"), trailPos, Quaternion.identity) as GameObject;
+		newObj.transform.parent = leftTrack.gameObject.transform;
+		leftTrackPaticle = newObj.GetComponent(typeof(ParticleSystem)) as ParticleSystem;
+		trailPos = rightTrack.gameObject.transform.position - rightTrack.gameObject.transform.forward * 3f + rightTrack.gameObject.transform.right;
+		newObj = UnityEngine.Object.Instantiate(tankMngObj.GetGameObjectByName("TankKit Resource/Etc/Tank_SmokeTrail"), trailPos, Quaternion.identity) as GameObject;
+		newObj.transform.parent = rightTrack.gameObject.transform;
+		rightTrackPaticle = newObj.GetComponent(typeof(ParticleSystem)) as ParticleSystem;
 		lastFire = 0f;
 		// The armor set in the inspector becomes the maximum, so currentArmor is the starting
 		// armor.
 		maxArmor = currentArmor;
 		readyToFireFlag = false;
 		initFinishFlag = true;
-		SendEventToMother(TK_EVENT.OnHello, this.gameObject, "I'm here..." + this.gameObject.name);
+		SendEventToMother(TK_EVENT.OnHello, gameObject, "I'm here..." + gameObject.name);
 		// A lower center of mass and extra drag keep the body steady on slopes.
 		GetComponent<Rigidbody>().centerOfMass = new Vector3(0f, -0.5f, 0f);
 		GetComponent<Rigidbody>().drag = 2f;
-		Mesh mesh = default(Mesh);
-		bodyColliderHandle = (bodyObj.AddComponent(typeof(BoxCollider)) as BoxCollider);
-		mesh = ((bodyObj.GetComponent(typeof(MeshFilter)) as MeshFilter).mesh);
+		bodyColliderHandle = bodyObj.AddComponent(typeof(BoxCollider)) as BoxCollider;
+		Mesh mesh = (bodyObj.GetComponent(typeof(MeshFilter)) as MeshFilter).mesh;
 		bodyColliderHandle.center = mesh.bounds.center + bodyCenter;
 		bodyColliderHandle.size = mesh.bounds.size;
 		// bodyWidth and bodyHeight scale the mesh-sized collider. For example, a 4-wide mesh with
 		// bodyWidth 0.8 gives 3.2.
-		float x = bodyColliderHandle.size.x * bodyWidth;
 		Vector3 size = bodyColliderHandle.size;
-		float z;
-		float x2;
-		size.x = (x2 = x);
-		Vector3 size3;
-		bodyColliderHandle.size = (size3 = size);
-		z = bodyColliderHandle.size.y * bodyHeight;
-		Vector3 size4 = bodyColliderHandle.size;
-		float y;
-		size4.y = (y = z);
-		Vector3 size5;
-		bodyColliderHandle.size = (size5 = size4);
-		BoxCollider boxCollider = default(BoxCollider);
-		boxCollider = (this.gameObject.AddComponent(typeof(BoxCollider)) as BoxCollider);
+		size.x = bodyColliderHandle.size.x * bodyWidth;
+		size.y = bodyColliderHandle.size.y * bodyHeight;
+		bodyColliderHandle.size = size;
+		BoxCollider boxCollider = gameObject.AddComponent(typeof(BoxCollider)) as BoxCollider;
 		boxCollider.center = mesh.bounds.center + bodyCenter;
-		if ((bool)turretObj)
+		if (turretObj)
 		{
-			turretColliderHandle = (turretObj.AddComponent(typeof(BoxCollider)) as BoxCollider);
-			mesh = ((turretObj.GetComponent(typeof(MeshFilter)) as MeshFilter).mesh);
+			turretColliderHandle = turretObj.AddComponent(typeof(BoxCollider)) as BoxCollider;
+			mesh = (turretObj.GetComponent(typeof(MeshFilter)) as MeshFilter).mesh;
 			turretColliderHandle.center = mesh.bounds.center;
 			turretColliderHandle.size = mesh.bounds.size;
 		}
 		// compass is a helper transform that CanIGoThere moves and points. It is placed here but
 		// has no rotation of its own.
-		gameObject2 = new GameObject("compass");
-		gameObject2.transform.parent = this.gameObject.transform;
-		gameObject2.transform.position = Vector3.zero;
-		compass = gameObject2.transform;
-		gameObject2 = GameObject.Find("WaypointGuideManager");
-		if ((bool)gameObject2)
+		newObj = new GameObject("compass");
+		newObj.transform.parent = gameObject.transform;
+		newObj.transform.position = Vector3.zero;
+		compass = newObj.transform;
+		foundObj = GameObject.Find("WaypointGuideManager");
+		if (foundObj)
 		{
-			waypointGuideManagerCtl = (gameObject2.GetComponent(typeof(WG_Manager)) as WG_Manager);
+			waypointGuideManagerCtl = foundObj.GetComponent(typeof(WG_Manager)) as WG_Manager;
 		}
 	}
 
@@ -310,21 +293,17 @@ public class TK_TankCtl : MonoBehaviour
 		path = new NavMeshPath();
 		// The first corner is the tank's own position, so pathIdx ends at 1 and the tank heads for
 		// the second corner. Area mask -1 allows every area.
-		if (NavMesh.CalculatePath(base.transform.position, pos, -1, path))
+		if (NavMesh.CalculatePath(transform.position, pos, -1, path))
 		{
 			pathArray = new Vector3[path.corners.Length];
-			int num = default(int);
-			num = 0;
-			while (num < path.corners.Length)
+			int i = 0;
+			while (i < path.corners.Length)
 			{
-				Vector3[] array = pathArray;
-				Vector3 vector = (array[num] = path.corners[num]);
-				num++;
+				pathArray[i] = path.corners[i];
+				i++;
 			}
 			pathIdx = 0;
-			Vector3[] array2 = pathArray;
-			int num2 = pathIdx++;
-			moveTarget = array2[num2];
+			moveTarget = pathArray[pathIdx++];
 			return true;
 		}
 		return false;
@@ -337,22 +316,17 @@ public class TK_TankCtl : MonoBehaviour
 	public virtual bool GetWaypointPath(Vector3 pos)
 	{
 		ArrayList arrayList = new ArrayList();
-		bool result = default(bool);
-		result = waypointGuideManagerCtl.GetPath(base.transform.position, pos, arrayList);
+		bool result = waypointGuideManagerCtl.GetPath(transform.position, pos, arrayList);
 		pathArray = new Vector3[arrayList.Count];
-		int num = default(int);
-		num = 0;
-		while (num < arrayList.Count)
+		int i = 0;
+		while (i < arrayList.Count)
 		{
-			Vector3[] array = pathArray;
-			Vector3 vector = (array[num] = (Vector3)arrayList[num]);
-			num++;
+			pathArray[i] = (Vector3)arrayList[i];
+			i++;
 		}
 		pathIdx = 0;
-		pathIdx = waypointGuideManagerCtl.CheckShortCut(base.transform.position, pathArray, pathIdx);
-		Vector3[] array2 = pathArray;
-		int num2 = pathIdx++;
-		moveTarget = array2[num2];
+		pathIdx = waypointGuideManagerCtl.CheckShortCut(transform.position, pathArray, pathIdx);
+		moveTarget = pathArray[pathIdx++];
 		return result;
 	}
 
@@ -360,10 +334,9 @@ public class TK_TankCtl : MonoBehaviour
 	{
 		if (!damageSmokeObj)
 		{
-			GameObject gameObject = default(GameObject);
-			gameObject = (UnityEngine.Object.Instantiate(tankMngObj.GetGameObjectByName("TankKit Resource/Etc/Tank_DamageSmoke") as GameObject, transform.position, Quaternion.identity) as GameObject);
-			gameObject.transform.parent = transform;
-			damageSmokeObj = gameObject;
+			GameObject smokeObj = UnityEngine.Object.Instantiate(tankMngObj.GetGameObjectByName("TankKit Resource/Etc/Tank_DamageSmoke"), transform.position, Quaternion.identity) as GameObject;
+			smokeObj.transform.parent = transform;
+			damageSmokeObj = smokeObj;
 		}
 	}
 
@@ -375,7 +348,7 @@ public class TK_TankCtl : MonoBehaviour
 	{
 		Vector3 direction = spawnPoint.TransformDirection(Vector3.forward);
 		RaycastHit hitInfo = default(RaycastHit);
-		return (Physics.Raycast(spawnPoint.position, direction, out hitInfo, 100f) && (hitInfo.transform == aimTarget)) ? true : false;
+		return Physics.Raycast(spawnPoint.position, direction, out hitInfo, 100f) && hitInfo.transform == aimTarget;
 	}
 
 	/// <summary>
@@ -384,9 +357,9 @@ public class TK_TankCtl : MonoBehaviour
 	/// </summary>
 	public virtual void OnCollisionEnter(Collision collision)
 	{
-		if ("Terrain" != collision.gameObject.transform.gameObject.name && !(BypassGuide)collision.gameObject.GetComponent(typeof(BypassGuide)))
+		if ("Terrain" != collision.gameObject.transform.gameObject.name && !collision.gameObject.GetComponent(typeof(BypassGuide)))
 		{
-			SendEventToMother(TK_EVENT.OnCollision, collision.gameObject, this.gameObject.name + " Hit by OnCollisionEnter with " + collision.gameObject.transform.gameObject.name);
+			SendEventToMother(TK_EVENT.OnCollision, collision.gameObject, gameObject.name + " Hit by OnCollisionEnter with " + collision.gameObject.transform.gameObject.name);
 			currentVelocity = 0f;
 			gearStatus = 0;
 			collisionInfo = collision;
@@ -398,7 +371,7 @@ public class TK_TankCtl : MonoBehaviour
 
 	public virtual void OnCollisionStay(Collision collision)
 	{
-		if ("Terrain" != collision.gameObject.transform.gameObject.name && !(BypassGuide)collision.gameObject.GetComponent(typeof(BypassGuide)))
+		if ("Terrain" != collision.gameObject.transform.gameObject.name && !collision.gameObject.GetComponent(typeof(BypassGuide)))
 		{
 			currentVelocity = 0f;
 			gearStatus = 0;
@@ -424,13 +397,11 @@ public class TK_TankCtl : MonoBehaviour
 	public virtual void SetMovingPath(Vector3[] ary)
 	{
 		pathArray = new Vector3[ary.Length];
-		int num = default(int);
-		num = 0;
-		while (num < ary.Length)
+		int i = 0;
+		while (i < ary.Length)
 		{
-			Vector3[] array = pathArray;
-			Vector3 vector = (array[num] = ary[num]);
-			num++;
+			pathArray[i] = ary[i];
+			i++;
 		}
 		pathIdx = 0;
 	}
@@ -441,13 +412,11 @@ public class TK_TankCtl : MonoBehaviour
 	/// </summary>
 	public virtual void checkCollisionWithObstacle()
 	{
-		Vector3 vector = default(Vector3);
-		Vector3 vector2 = default(Vector3);
-		vector = new Vector3(transform.position.x, transform.position.y + 0.2f, transform.position.z);
-		vector2 = new Vector3(moveTarget.x, moveTarget.y + 0.2f, moveTarget.z);
-		Debug.DrawRay(vector, vector2 - vector, Color.yellow);
+		Vector3 startPos = new Vector3(transform.position.x, transform.position.y + 0.2f, transform.position.z);
+		Vector3 endPos = new Vector3(moveTarget.x, moveTarget.y + 0.2f, moveTarget.z);
+		Debug.DrawRay(startPos, endPos - startPos, Color.yellow);
 		RaycastHit hitInfo = default(RaycastHit);
-		if (!Physics.Raycast(vector, vector2 - vector, out hitInfo, Vector3.Distance(vector, vector2)))
+		if (!Physics.Raycast(startPos, endPos - startPos, out hitInfo, Vector3.Distance(startPos, endPos)))
 		{
 			return;
 		}
@@ -459,13 +428,11 @@ public class TK_TankCtl : MonoBehaviour
 		if (!navMeshOn)
 		{
 			lastBypassGuideCtl = bypassGuide;
-			SetMovingPath(bypassGuide.GetBypassPath(vector, vector2));
+			SetMovingPath(bypassGuide.GetBypassPath(startPos, endPos));
 			CheckShortCut();
 			if (pathIdx < pathArray.Length)
 			{
-				Vector3[] array = pathArray;
-				int num = pathIdx++;
-				moveTarget = array[num];
+				moveTarget = pathArray[pathIdx++];
 			}
 			else
 			{
@@ -476,9 +443,9 @@ public class TK_TankCtl : MonoBehaviour
 
 	public virtual int AngleDir(Vector3 fwd, Vector3 targetDir, Vector3 up)
 	{
-		Vector3 lhs = Vector3.Cross(fwd, targetDir);
-		float num = Vector3.Dot(lhs, up);
-		return (num < 0f) ? (-1) : 1;
+		Vector3 perp = Vector3.Cross(fwd, targetDir);
+		float dir = Vector3.Dot(perp, up);
+		return (dir < 0f) ? (-1) : 1;
 	}
 
 	/// <summary>
@@ -488,10 +455,8 @@ public class TK_TankCtl : MonoBehaviour
 	/// </summary>
 	public virtual float GetSignedAngleFromTransform(Transform tr, Vector3 pos)
 	{
-		Vector3 vector = default(Vector3);
-		Vector3 position = tr.position;
-		vector = new Vector3(pos.x, position.y, pos.z);
-		return (!(pos == tr.position)) ? (Vector3.Angle(vector - tr.position, tr.forward) * (float)AngleDir(tr.forward, vector - tr.position, tr.up)) : 0f;
+		Vector3 flatPos = new Vector3(pos.x, tr.position.y, pos.z);
+		return (!(pos == tr.position)) ? (Vector3.Angle(flatPos - tr.position, tr.forward) * AngleDir(tr.forward, flatPos - tr.position, tr.up)) : 0f;
 	}
 
 	public virtual void Update()
@@ -530,7 +495,7 @@ public class TK_TankCtl : MonoBehaviour
 			if (!readyToFireFlag && !(Time.time <= lastFire))
 			{
 				readyToFireFlag = true;
-				SendEventToMother(TK_EVENT.OnReadyToFire, this.gameObject, "Ready to Fire!");
+				SendEventToMother(TK_EVENT.OnReadyToFire, gameObject, "Ready to Fire!");
 			}
 			CheckRebound();
 			// A destroyed tank still runs recoil and the ready-to-fire check, but stops all
@@ -539,26 +504,26 @@ public class TK_TankCtl : MonoBehaviour
 			{
 				if (!(Time.time <= goneAllTick))
 				{
-					UnityEngine.Object.Destroy(this.gameObject);
+					UnityEngine.Object.Destroy(gameObject);
 				}
 				return;
 			}
 			CheckBodyRotate();
 			CheckBodyMove();
 			CheckAim();
-			if (readyToFireFlag && (bool)aimTarget && autoFireFlag && !((TK_TankCtl)aimTarget.transform.gameObject.GetComponent(typeof(TK_TankCtl))).destroyedFlag && CheckInAim())
+			if (readyToFireFlag && aimTarget && autoFireFlag && !((TK_TankCtl)aimTarget.transform.gameObject.GetComponent(typeof(TK_TankCtl))).destroyedFlag && CheckInAim())
 			{
 				Fire();
 			}
 			if (moveTarget != Vector3.zero)
 			{
-				if ((bool)turretObj)
+				if (turretObj)
 				{
 					Debug.DrawRay(turretObj.transform.position, moveTarget - turretObj.transform.position, Color.red);
 				}
 				else
 				{
-					Debug.DrawRay(base.transform.position, moveTarget - base.transform.position, Color.red);
+					Debug.DrawRay(transform.position, moveTarget - transform.position, Color.red);
 				}
 				Debug.DrawRay(moveTarget, moveTarget - new Vector3(moveTarget.x, moveTarget.y * -100f, moveTarget.z), Color.blue);
 			}
@@ -590,14 +555,14 @@ public class TK_TankCtl : MonoBehaviour
 					currentFuel = 0f;
 					gearStatus = 0;
 					moveFlag = false;
-					SendEventToMother(TK_EVENT.OnOutOfGas, this.gameObject, "No gas for move..." + this.gameObject.name);
+					SendEventToMother(TK_EVENT.OnOutOfGas, gameObject, "No gas for move..." + gameObject.name);
 				}
 			}
 			else if (gearStatus == -1)
 			{
 				if (leftTrack.onGroundFlag && rightTrack.onGroundFlag)
 				{
-					if (!(currentVelocity < (0f - maxSpeed)) && !(currentFuel <= 0f))
+					if (!(currentVelocity < -maxSpeed) && !(currentFuel <= 0f))
 					{
 						currentVelocity -= acceleration * Time.deltaTime;
 					}
@@ -619,7 +584,7 @@ public class TK_TankCtl : MonoBehaviour
 					currentFuel = 0f;
 					gearStatus = 0;
 					moveFlag = false;
-					SendEventToMother(TK_EVENT.OnOutOfGas, this.gameObject, "No gas for move..." + this.gameObject.name);
+					SendEventToMother(TK_EVENT.OnOutOfGas, gameObject, "No gas for move..." + gameObject.name);
 				}
 			}
 			else if (!(currentVelocity <= 0f))
@@ -689,9 +654,9 @@ public class TK_TankCtl : MonoBehaviour
 			}
 			else if (currentVelocity < 0f)
 			{
-				leftTrack.speed = (0f - currentVelocity) * 1.2f;
+				leftTrack.speed = -currentVelocity * 1.2f;
 				leftTrack.GearStatus = 2;
-				rightTrack.speed = (0f - currentVelocity) * 1.2f;
+				rightTrack.speed = -currentVelocity * 1.2f;
 				rightTrack.GearStatus = 2;
 			}
 			else
@@ -727,7 +692,7 @@ public class TK_TankCtl : MonoBehaviour
 		}
 		else
 		{
-			Debug.Log("in TankCtl, no CallBackFunction available... in SendEventToMother, gameObject.name = " + this.gameObject.name);
+			Debug.Log("in TankCtl, no CallBackFunction available... in SendEventToMother, gameObject.name = " + gameObject.name);
 		}
 	}
 
@@ -739,32 +704,32 @@ public class TK_TankCtl : MonoBehaviour
 	/// </summary>
 	public virtual float CalcSlidingDistance()
 	{
-		float num = 0f;
-		float num2 = currentVelocity;
-		float num3 = default(float);
-		while (num2 != 0f)
+		float distance = 0f;
+		float velocity = currentVelocity;
+		float lastVelocity;
+		while (velocity != 0f)
 		{
-			num += Mathf.Abs(num2) * Time.deltaTime;
-			num3 = num2;
-			if (!(num2 <= 0f))
+			distance += Mathf.Abs(velocity) * Time.deltaTime;
+			lastVelocity = velocity;
+			if (!(velocity <= 0f))
 			{
-				num2 -= acceleration * Time.deltaTime;
+				velocity -= acceleration * Time.deltaTime;
 			}
-			else if (!(num2 >= 0f))
+			else if (!(velocity >= 0f))
 			{
-				num2 += acceleration * Time.deltaTime;
+				velocity += acceleration * Time.deltaTime;
 			}
-			if (!(Mathf.Abs(num2) > 0.05f))
+			if (!(Mathf.Abs(velocity) > 0.05f))
 			{
-				num2 = 0f;
+				velocity = 0f;
 			}
 			// A sign change means the step overshot zero, so coasting ends there.
-			if (!(num3 * num2 >= 0f))
+			if (!(lastVelocity * velocity >= 0f))
 			{
-				num2 = 0f;
+				velocity = 0f;
 			}
 		}
-		return num;
+		return distance;
 	}
 
 	public virtual void SetMoveTarget(Vector3 pos)
@@ -782,7 +747,7 @@ public class TK_TankCtl : MonoBehaviour
 			// moveTarget is set straight to the destination first, so without a waypoint manager
 			// the tank drives there directly.
 			moveTarget = finalMoveTarget;
-			if ((bool)waypointGuideManagerCtl && !GetWaypointPath(pos))
+			if (waypointGuideManagerCtl && !GetWaypointPath(pos))
 			{
 				Debug.Log("Faile to find path by Waypoint!");
 			}
@@ -792,33 +757,31 @@ public class TK_TankCtl : MonoBehaviour
 
 	public virtual void CheckBodyRotate()
 	{
-		Vector3 vector = default(Vector3);
-		float num = default(float);
-		vector = new Vector3(moveTarget.x, gameObject.transform.position.y, moveTarget.z);
+		Vector3 flatTarget = new Vector3(moveTarget.x, gameObject.transform.position.y, moveTarget.z);
 		if (moveFlag)
 		{
-			num = GetSignedAngleFromTransform(gameObject.transform, moveTarget);
+			float angle = GetSignedAngleFromTransform(gameObject.transform, moveTarget);
 			if (pathArray != null)
 			{
 				// If the target is more than 110° off, within 16 units and the path has at most
 				// two points, the negated angle swings the tail toward it. CheckBodyMove then
 				// reverses onto it instead of turning around.
-				if (!(num < -110f) && num <= 110f || (Vector3.Distance(transform.position, vector) > 16f || pathArray.Length > 2))
+				if (!(angle < -110f) && angle <= 110f || (Vector3.Distance(transform.position, flatTarget) > 16f || pathArray.Length > 2))
 				{
-					BodyRotateByDirection((int)num);
+					BodyRotateByDirection((int)angle);
 				}
 				else
 				{
-					BodyRotateByDirection((int)(0f - num));
+					BodyRotateByDirection((int)(-angle));
 				}
 			}
-			else if (!(num < -110f) && num <= 110f || !(Vector3.Distance(transform.position, vector) <= 16f))
+			else if (!(angle < -110f) && angle <= 110f || !(Vector3.Distance(transform.position, flatTarget) <= 16f))
 			{
-				BodyRotateByDirection((int)num);
+				BodyRotateByDirection((int)angle);
 			}
 			else
 			{
-				BodyRotateByDirection((int)(0f - num));
+				BodyRotateByDirection((int)(-angle));
 			}
 		}
 	}
@@ -839,8 +802,7 @@ public class TK_TankCtl : MonoBehaviour
 	public virtual void CheckBodyMove()
 	{
 		CheckShortCut();
-		Vector3 vector = default(Vector3);
-		vector = new Vector3(moveTarget.x, gameObject.transform.position.y, moveTarget.z);
+		Vector3 flatTarget = new Vector3(moveTarget.x, gameObject.transform.position.y, moveTarget.z);
 		if (!moveFlag)
 		{
 			return;
@@ -853,10 +815,10 @@ public class TK_TankCtl : MonoBehaviour
 			gearStatus = 0;
 			return;
 		}
-		float num = Vector3.Distance(vector, gameObject.transform.position);
+		float distance = Vector3.Distance(flatTarget, gameObject.transform.position);
 		// Keeps power on only while the target is farther than the tank would coast, so it stops
 		// near the point without driving past it.
-		if (!(num <= CalcSlidingDistance()))
+		if (!(distance <= CalcSlidingDistance()))
 		{
 			gearStatus = ((!(Mathf.Abs(signedAngleFromTransform) < 30f)) ? (-1) : 1);
 		}
@@ -871,7 +833,7 @@ public class TK_TankCtl : MonoBehaviour
 		// A point counts as reached within 2 units on the flattened plane. Then the next path
 		// point is taken, or else finalMoveTarget, and only reaching finalMoveTarget sends
 		// OnMoveDone.
-		if (!(num < 2f))
+		if (!(distance < 2f))
 		{
 			return;
 		}
@@ -879,13 +841,11 @@ public class TK_TankCtl : MonoBehaviour
 		{
 			if (pathIdx < pathArray.Length)
 			{
-				if ((bool)waypointGuideManagerCtl)
+				if (waypointGuideManagerCtl)
 				{
 					pathIdx = waypointGuideManagerCtl.CheckShortCut(transform.position, pathArray, pathIdx);
 				}
-				Vector3[] array = pathArray;
-				int num2 = pathIdx++;
-				moveTarget = array[num2];
+				moveTarget = pathArray[pathIdx++];
 			}
 			else
 			{
@@ -896,7 +856,7 @@ public class TK_TankCtl : MonoBehaviour
 		{
 			moveFlag = false;
 			gearStatus = 0;
-			SendEventToMother(TK_EVENT.OnMoveDone, this.gameObject, "I'm arrive at moving target." + this.gameObject.name);
+			SendEventToMother(TK_EVENT.OnMoveDone, gameObject, "I'm arrive at moving target." + gameObject.name);
 		}
 	}
 
@@ -904,13 +864,13 @@ public class TK_TankCtl : MonoBehaviour
 	{
 		Quaternion rotation = turretObj.transform.rotation;
 		Quaternion quaternion = Quaternion.LookRotation(pos - turretObj.transform.position);
-		Vector3 vector = rotation * Vector3.forward;
-		Vector3 vector2 = quaternion * Vector3.forward;
-		// 57.29578 is 180/π. Atan2(x, z) gives compass yaw, and DeltaAngle wraps the difference
-		// into -180..180, so a turret at 350° and a target at 10° give 20.
-		float y = Mathf.Atan2(vector.x, vector.z) * 57.29578f;
-		float y2 = Mathf.Atan2(vector2.x, vector2.z) * 57.29578f;
-		return Mathf.DeltaAngle(y, y2);
+		Vector3 turretDir = rotation * Vector3.forward;
+		Vector3 targetDir = quaternion * Vector3.forward;
+		// Atan2(x, z) gives compass yaw, and DeltaAngle wraps the difference into -180..180, so a
+		// turret at 350° and a target at 10° give 20.
+		float turretYaw = Mathf.Atan2(turretDir.x, turretDir.z) * Mathf.Rad2Deg;
+		float targetYaw = Mathf.Atan2(targetDir.x, targetDir.z) * Mathf.Rad2Deg;
+		return Mathf.DeltaAngle(turretYaw, targetYaw);
 	}
 
 	public virtual float GetGunAngle(Vector3 pos)
@@ -923,8 +883,7 @@ public class TK_TankCtl : MonoBehaviour
 	/// </summary>
 	public virtual float GetReloadTime()
 	{
-		float result = default(float);
-		result = lastFire - Time.time;
+		float result = lastFire - Time.time;
 		if (!(result >= 0f))
 		{
 			result = 0f;
@@ -945,7 +904,7 @@ public class TK_TankCtl : MonoBehaviour
 			{
 				if (!(gunCurRotation >= elevationAngleLimit))
 				{
-					gunObj.transform.Rotate(new Vector3((0f - gunSpeed) * Time.deltaTime, 0f, 0f));
+					gunObj.transform.Rotate(new Vector3(-gunSpeed * Time.deltaTime, 0f, 0f));
 					gunCurRotation += gunSpeed * Time.deltaTime;
 				}
 				else
@@ -973,7 +932,7 @@ public class TK_TankCtl : MonoBehaviour
 			{
 				lastAimPos = aimTargetPos;
 				lastMyPos = transform.position;
-				if (readyToFireFlag && (bool)aimTarget && autoFireFlag && !((TK_TankCtl)aimTarget.transform.gameObject.GetComponent(typeof(TK_TankCtl))).destroyedFlag && CheckInAim())
+				if (readyToFireFlag && aimTarget && autoFireFlag && !((TK_TankCtl)aimTarget.transform.gameObject.GetComponent(typeof(TK_TankCtl))).destroyedFlag && CheckInAim())
 				{
 					Fire();
 				}
@@ -983,7 +942,7 @@ public class TK_TankCtl : MonoBehaviour
 		{
 			lastAimPos = aimTargetPos;
 			lastMyPos = transform.position;
-			if (readyToFireFlag && (bool)aimTarget && autoFireFlag && !((TK_TankCtl)aimTarget.transform.gameObject.GetComponent(typeof(TK_TankCtl))).destroyedFlag && CheckInAim())
+			if (readyToFireFlag && aimTarget && autoFireFlag && !((TK_TankCtl)aimTarget.transform.gameObject.GetComponent(typeof(TK_TankCtl))).destroyedFlag && CheckInAim())
 			{
 				Fire();
 			}
@@ -998,36 +957,32 @@ public class TK_TankCtl : MonoBehaviour
 	{
 		compass.transform.position = from;
 		compass.LookAt(target);
-		Vector3 vector = default(Vector3);
-		Vector3 vector2 = default(Vector3);
-		vector = new Vector3(from.x, from.y + 1.2f, from.z);
-		vector2 = new Vector3(target.x, target.y + 1.2f, target.z);
-		int num = default(int);
-		num = 0;
-		while (num < 3)
+		Vector3 startPos = new Vector3(from.x, from.y + 1.2f, from.z);
+		Vector3 endPos = new Vector3(target.x, target.y + 1.2f, target.z);
+		int i = 0;
+		while (i < 3)
 		{
-			Vector3 vector3 = default(Vector3);
-			vector3 = compass.TransformDirection(Vector3.left) * radius * (float)(num - 1);
-			foreach (RaycastHit hitInfo in Physics.RaycastAll(vector + vector3, vector2 - vector, Vector3.Distance(vector, vector2)))
+			Vector3 offset = compass.TransformDirection(Vector3.left) * radius * (i - 1);
+			foreach (RaycastHit hitInfo in Physics.RaycastAll(startPos + offset, endPos - startPos, Vector3.Distance(startPos, endPos)))
 			{
-				if (!(WG_Waypoint)hitInfo.transform.gameObject.GetComponent(typeof(WG_Waypoint)))
+				if (!hitInfo.transform.gameObject.GetComponent(typeof(WG_Waypoint)))
 				{
 					return false;
 				}
 			}
-			num++;
+			i++;
 		}
 		return true;
 	}
 
 	public virtual void CheckAim()
 	{
-		Vector3 vector = default(Vector3);
+		Vector3 aimPos;
 		// A nonzero lastAimPosition overrides aimTarget. Vector3.zero means unset, so the world
 		// origin can't be aimed at through this field.
 		if (lastAimPosition != Vector3.zero)
 		{
-			vector = lastAimPosition;
+			aimPos = lastAimPosition;
 		}
 		else
 		{
@@ -1035,31 +990,31 @@ public class TK_TankCtl : MonoBehaviour
 			{
 				return;
 			}
-			vector = aimTarget.position + aimTarget.up * 1.6f;
+			aimPos = aimTarget.position + aimTarget.up * 1.6f;
 		}
 		// lastAimPos and lastMyPos are only written in AimGun. When neither the aim point nor the
 		// tank has moved since then, it only checks whether to fire.
-		if (lastAimPos == vector && lastMyPos == base.transform.position)
+		if (lastAimPos == aimPos && lastMyPos == transform.position)
 		{
-			if (readyToFireFlag && (bool)aimTarget && autoFireFlag && !((TK_TankCtl)aimTarget.transform.gameObject.GetComponent(typeof(TK_TankCtl))).destroyedFlag && CheckInAim())
+			if (readyToFireFlag && aimTarget && autoFireFlag && !((TK_TankCtl)aimTarget.transform.gameObject.GetComponent(typeof(TK_TankCtl))).destroyedFlag && CheckInAim())
 			{
 				Fire();
 			}
 		}
-		else if ((bool)turretObj)
+		else if (turretObj)
 		{
-			float angleForTurret = GetAngleForTurret(vector);
+			float angleForTurret = GetAngleForTurret(aimPos);
 			// The gun only elevates while the turret is within 5° of the target, so pitch follows
 			// yaw and doesn't lead it.
 			if (!(angleForTurret <= -5f) && !(angleForTurret >= 5f))
 			{
-				Vector3 forward = vector - gunObj.transform.position;
+				Vector3 forward = aimPos - gunObj.transform.position;
 				Quaternion rotation = Quaternion.LookRotation(forward);
 				rotation.y = 0f;
 				rotation.z = 0f;
 				gunObj.transform.localRotation = Quaternion.Slerp(gunObj.transform.localRotation, rotation, Time.deltaTime * 4f);
 			}
-			Vector3 forward2 = vector - turretObj.transform.position;
+			Vector3 forward2 = aimPos - turretObj.transform.position;
 			Quaternion rotation2 = Quaternion.LookRotation(forward2);
 			rotation2.x = 0f;
 			rotation2.z = 0f;
@@ -1067,12 +1022,12 @@ public class TK_TankCtl : MonoBehaviour
 		}
 		else
 		{
-			float signedAngleFromTransform = GetSignedAngleFromTransform(gameObject.transform, vector);
+			float signedAngleFromTransform = GetSignedAngleFromTransform(gameObject.transform, aimPos);
 			if (autoFireFlag)
 			{
 				BodyRotateByDirection((int)signedAngleFromTransform);
 			}
-			gunObj.transform.LookAt(vector);
+			gunObj.transform.LookAt(aimPos);
 		}
 	}
 
@@ -1093,7 +1048,7 @@ public class TK_TankCtl : MonoBehaviour
 		{
 			if (!(gunCurRotation >= elevationAngleLimit))
 			{
-				gunObj.transform.Rotate(new Vector3((0f - gunSpeed) * Time.deltaTime, 0f, 0f));
+				gunObj.transform.Rotate(new Vector3(-gunSpeed * Time.deltaTime, 0f, 0f));
 				gunCurRotation += gunSpeed * Time.deltaTime;
 			}
 		}
@@ -1105,7 +1060,7 @@ public class TK_TankCtl : MonoBehaviour
 
 	public virtual void TurnTurret(int dir)
 	{
-		if ((bool)turretObj)
+		if (turretObj)
 		{
 			if (dir > 0)
 			{
@@ -1113,7 +1068,7 @@ public class TK_TankCtl : MonoBehaviour
 			}
 			else if (dir < 0)
 			{
-				turretObj.transform.Rotate(new Vector3(0f, (0f - turretSpeed) * Time.deltaTime, 0f));
+				turretObj.transform.Rotate(new Vector3(0f, -turretSpeed * Time.deltaTime, 0f));
 			}
 			else
 			{
@@ -1166,7 +1121,7 @@ public class TK_TankCtl : MonoBehaviour
 			leftTrack.GearStatus = 1;
 			if (currentVelocity == 0f)
 			{
-				if ((bool)leftTrack)
+				if (leftTrack)
 				{
 					leftTrack.MoveTrackByDir(1);
 				}
@@ -1176,7 +1131,7 @@ public class TK_TankCtl : MonoBehaviour
 			rightTrack.GearStatus = 2;
 			if (currentVelocity == 0f)
 			{
-				if ((bool)rightTrack)
+				if (rightTrack)
 				{
 					rightTrack.MoveTrackByDir(-1);
 				}
@@ -1187,13 +1142,13 @@ public class TK_TankCtl : MonoBehaviour
 		{
 			if (leftTrack.onGroundFlag || rightTrack.onGroundFlag)
 			{
-				transform.Rotate(new Vector3(0f, (0f - rotationSpeed) * Time.deltaTime * 0.4f, 0f));
+				transform.Rotate(new Vector3(0f, -rotationSpeed * Time.deltaTime * 0.4f, 0f));
 			}
 			leftTrack.speed = rotationSpeed / 6f;
 			leftTrack.GearStatus = 2;
 			if (currentVelocity == 0f)
 			{
-				if ((bool)leftTrack)
+				if (leftTrack)
 				{
 					leftTrack.MoveTrackByDir(-1);
 				}
@@ -1203,7 +1158,7 @@ public class TK_TankCtl : MonoBehaviour
 			rightTrack.GearStatus = 1;
 			if (currentVelocity == 0f)
 			{
-				if ((bool)rightTrack)
+				if (rightTrack)
 				{
 					rightTrack.MoveTrackByDir(1);
 				}
@@ -1225,7 +1180,7 @@ public class TK_TankCtl : MonoBehaviour
 		{
 			return;
 		}
-		currentArmor = (int)((float)currentArmor - tankMngObj.damageByPartInfo.CalcDamageByPart(damage, hitPart, hitRegion));
+		currentArmor = (int)(currentArmor - tankMngObj.damageByPartInfo.CalcDamageByPart(damage, hitPart, hitRegion));
 		if (currentArmor > 0)
 		{
 			SendEventToMother(TK_EVENT.OnDetectTank, fromTkCtl.gameObject, "Detect Tank");
@@ -1245,28 +1200,25 @@ public class TK_TankCtl : MonoBehaviour
 		{
 			return;
 		}
-		string text = this.gameObject.name;
-		this.gameObject.name = this.gameObject.name + "_" + UnityEngine.Random.value;
+		string modelName = gameObject.name;
+		gameObject.name = gameObject.name + "_" + UnityEngine.Random.value;
 		leftTrack.GearStatus = 0;
 		rightTrack.GearStatus = 0;
-		UnityEngine.Object.Destroy(GameObject.Find(this.gameObject.name + "/" + text + "_Model_Track"));
-		this.gameObject.name = text;
-		GameObject gameObject = default(GameObject);
+		UnityEngine.Object.Destroy(GameObject.Find(gameObject.name + "/" + modelName + "_Model_Track"));
+		gameObject.name = modelName;
 		// The wreck prefab is looked up by the original tank name plus "_damaged" under
 		// DamagedTank, so a prefab with that name has to exist.
-		gameObject = (UnityEngine.Object.Instantiate(tankMngObj.GetGameObjectByName("TankKit Resource/DamagedTank/" + this.gameObject.name + "_damaged") as GameObject, this.transform.position, this.transform.rotation) as GameObject);
-		gameObject.transform.parent = this.gameObject.transform;
+		GameObject wreckObj = UnityEngine.Object.Instantiate(tankMngObj.GetGameObjectByName("TankKit Resource/DamagedTank/" + gameObject.name + "_damaged"), transform.position, transform.rotation) as GameObject;
+		wreckObj.transform.parent = gameObject.transform;
 		destroyedFlag = true;
 		tankMngObj.PlaySoundAtPosition(2, transform.position);
 		// The wreck stays 8 s, after which FixedUpdate destroys the whole tank.
 		goneAllTick = Time.time + 8f;
-		Rigidbody rigidbody = default(Rigidbody);
-		BoxCollider boxCollider = default(BoxCollider);
-		rigidbody = (GetComponent(typeof(Rigidbody)) as Rigidbody);
-		boxCollider = (GetComponent(typeof(BoxCollider)) as BoxCollider);
+		Rigidbody rigidbody = GetComponent(typeof(Rigidbody)) as Rigidbody;
+		BoxCollider boxCollider = GetComponent(typeof(BoxCollider)) as BoxCollider;
 		rigidbody.drag = 20f;
 		boxCollider.enabled = false;
-		SendEventToMother(TK_EVENT.OnBye, this.gameObject, "I'm Die..." + this.gameObject.name);
+		SendEventToMother(TK_EVENT.OnBye, gameObject, "I'm Die..." + gameObject.name);
 	}
 
 	public virtual bool Fire()
@@ -1280,7 +1232,7 @@ public class TK_TankCtl : MonoBehaviour
 		// up the reload.
 		if (Time.time > lastFire)
 		{
-			lastFire = Time.time + reloadTime + (float)tutor_reloadTime;
+			lastFire = Time.time + reloadTime + tutor_reloadTime;
 		}
 		else
 		{
@@ -1294,17 +1246,15 @@ public class TK_TankCtl : MonoBehaviour
 		SetRebound();
 		tankMngObj.PlaySoundAtPosition(0, spawnPoint.position);
 		UnityEngine.Object.Instantiate(tankMngObj.GetGameObjectByName("TankKit Resource/Etc/FireEffect") as GameObject, spawnPoint.position, spawnPoint.rotation);
-		TK_Ball tK_Ball = default(TK_Ball);
-		GameObject gameObject = default(GameObject);
-		gameObject = (UnityEngine.Object.Instantiate(tankMngObj.GetGameObjectByName("TankKit Resource/Etc/Ball") as GameObject, spawnPoint.position, spawnPoint.rotation) as GameObject);
-		tK_Ball = (gameObject.GetComponent(typeof(TK_Ball)) as TK_Ball);
-		tK_Ball.shellType = shellType;
-		tK_Ball.shellInfo = shellInfo;
-		tK_Ball.motherTankCtl = this;
-		tK_Ball.speed = 100f;
+		GameObject ballObj = UnityEngine.Object.Instantiate(tankMngObj.GetGameObjectByName("TankKit Resource/Etc/Ball"), spawnPoint.position, spawnPoint.rotation) as GameObject;
+		TK_Ball ball = ballObj.GetComponent(typeof(TK_Ball)) as TK_Ball;
+		ball.shellType = shellType;
+		ball.shellInfo = shellInfo;
+		ball.motherTankCtl = this;
+		ball.speed = 100f;
 		if (teamID == "Player")
 		{
-			MyBullet myBullet = (MyBullet)gameObject.GetComponent("MyBullet");
+			MyBullet myBullet = (MyBullet)ballObj.GetComponent("MyBullet");
 			myBullet.Init();
 		}
 		return true;
@@ -1316,7 +1266,7 @@ public class TK_TankCtl : MonoBehaviour
 	public virtual void SetRebound()
 	{
 		reboundPaceIdx = 5;
-		reboundPosition = base.transform.position;
+		reboundPosition = transform.position;
 	}
 
 	/// <summary>
@@ -1327,44 +1277,41 @@ public class TK_TankCtl : MonoBehaviour
 	/// </summary>
 	public virtual void CheckRebound()
 	{
-		Vector3 vector = default(Vector3);
-		float num = 0f;
-		if (!(bool)gameObject || !(bool)gunObj)
+		float pace = 0f;
+		if (!gameObject || !gunObj)
 		{
 			return;
 		}
-		int num2 = reboundPaceIdx;
-		if (num2 == 5)
+		if (reboundPaceIdx == 5)
 		{
-			num = 8f;
+			pace = 8f;
 		}
-		else if (num2 == 4)
+		else if (reboundPaceIdx == 4)
 		{
-			num = 10.4f;
+			pace = 10.4f;
 		}
-		else if (num2 == 3)
+		else if (reboundPaceIdx == 3)
 		{
-			num = 3.12f;
+			pace = 3.12f;
 		}
-		else if (num2 == 2)
+		else if (reboundPaceIdx == 2)
 		{
-			num = 0.936f;
+			pace = 0.936f;
 		}
 		else
 		{
-			if (num2 != 1)
+			if (reboundPaceIdx != 1)
 			{
 				return;
 			}
-			num = 0.216f;
+			pace = 0.216f;
 		}
 		// Paces get slower as they run down. The wait is (6 - pace) * 0.02 s, so 0.02 s at pace 5
 		// and 0.1 s at pace 1.
-		if (!(Time.time - reboundTick <= (float)(6 - reboundPaceIdx) * 0.02f))
+		if (!(Time.time - reboundTick <= (6 - reboundPaceIdx) * 0.02f))
 		{
 			reboundTick = Time.time;
-			vector = reboundPosition + gameObject.transform.TransformDirection(gunObj.transform.forward).normalized * (float)((reboundPaceIdx % 2 != 1) ? (-1) : 1) * num * 0.005f;
-			gameObject.transform.position = vector;
+			gameObject.transform.position = reboundPosition + gameObject.transform.TransformDirection(gunObj.transform.forward).normalized * ((reboundPaceIdx % 2 != 1) ? (-1) : 1) * pace * 0.005f;
 			reboundPaceIdx--;
 		}
 		// This snap back to reboundPosition happens in the same call that steps pace 1 down to 0.

@@ -155,6 +155,7 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public const float Infinity = float.PositiveInfinity;
+		public const float Rad2Deg = 57.29578f;
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static float Max(float a, float b) { return Math.Max(a, b); }
 		public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
