@@ -103,8 +103,7 @@ public class BypassGuide : MonoBehaviour
             // Each step is an equal share of the full turn, so the ring closes evenly.
             float radian = 360f / numberOfGuidePin;
             var tmpCompass = new GameObject("TempCompass");
-            var newGuidePosVec3 = new Vector3();
-            newGuidePosVec3 = new Vector3
+            var newGuidePosVec3 = new Vector3
             (
                     GetComponent<Renderer>().bounds.center.x + GetComponent<Renderer>().bounds.extents.x + agentWidth,
                     agentHeight / 2,
@@ -152,7 +151,7 @@ public class BypassGuide : MonoBehaviour
     
     public GameObject SpawnGuidePin(int idx, Vector3 pos) {
         var tmpGuidePin = new GameObject("GP #" + idx);
-        var tmpGpCtl = tmpGuidePin.AddComponent(typeof(BypassGuidePinCtl)) as BypassGuidePinCtl;
+        tmpGuidePin.AddComponent(typeof(BypassGuidePinCtl));
         tmpGuidePin.transform.position = pos;
         tmpGuidePin.transform.parent = gameObject.transform;
         return tmpGuidePin;
@@ -161,9 +160,9 @@ public class BypassGuide : MonoBehaviour
 
     public void OnDrawGizmosSelected() {
         Vector3 meshCenter = GetComponent<Renderer>().bounds.center;
-        float lookAheardRadius = GetComponent<Renderer>().bounds.extents.magnitude;
+        float lookAheadRadius = GetComponent<Renderer>().bounds.extents.magnitude;
         Gizmos.color = Color.white;
-        Gizmos.DrawWireSphere(meshCenter, lookAheardRadius);
+        Gizmos.DrawWireSphere(meshCenter, lookAheadRadius);
     }
     
     /// <summary>
@@ -258,7 +257,7 @@ public class BypassGuide : MonoBehaviour
         int startingPinIdx;
         int endingPinIdx;
         int finalPinIdx;
-        int tmpHodler;
+        int tmpHolder;
        
         
         
@@ -302,14 +301,14 @@ public class BypassGuide : MonoBehaviour
             else
                 cwOrAcw = 1;
 
-            tmpHodler = endingPinIdx;
+            tmpHolder = endingPinIdx;
             finalPinIdx = -1;
             
             while (true) {
-                if (CanISeeIt(fromPos, guidePinArray[tmpHodler].transform.position)) {
-                    finalPinIdx = tmpHodler;
+                if (CanISeeIt(fromPos, guidePinArray[tmpHolder].transform.position)) {
+                    finalPinIdx = tmpHolder;
                 } else {
-                    tmpHodler = GetNextIdxByDir(cwOrAcw, tmpHodler);
+                    tmpHolder = GetNextIdxByDir(cwOrAcw, tmpHolder);
                 }
                 
                 pathCalcIdxCtrWork++;
@@ -344,7 +343,7 @@ public class BypassGuide : MonoBehaviour
         int startingPinIdx;
         int endingPinIdx;
         
-        int tmpHodler;
+        int tmpHolder;
        
         Vector3[] ret = null;
         Array newGuidePinArray = new Array();
@@ -392,10 +391,10 @@ public class BypassGuide : MonoBehaviour
             newGuidePinArray.Push(fromPos);
             newGuidePinArray.Push(guidePinArray[startingPinIdx].transform.position);
             
-            tmpHodler = GetNextIdxByDir(cwOrAcw, startingPinIdx);
-            while (tmpHodler != endingPinIdx) {
-                newGuidePinArray.Push(guidePinArray[tmpHodler].transform.position);
-                tmpHodler = GetNextIdxByDir(cwOrAcw, tmpHodler);
+            tmpHolder = GetNextIdxByDir(cwOrAcw, startingPinIdx);
+            while (tmpHolder != endingPinIdx) {
+                newGuidePinArray.Push(guidePinArray[tmpHolder].transform.position);
+                tmpHolder = GetNextIdxByDir(cwOrAcw, tmpHolder);
             }
             
             newGuidePinArray.Push(guidePinArray[endingPinIdx].transform.position);

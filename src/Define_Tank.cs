@@ -1,10 +1,5 @@
 using UnityEngine;
 using System;
-using UnityScript.Lang;
-using Object = UnityEngine.Object;
-using String = System.String;
-using Array = System.Array;
-using Type = System.Type;
 
 
 	
@@ -48,9 +43,9 @@ public class UpgradeInfo
 	public UpgradeInfo()
 	{
 		arrayLength = 0;
-		name = new String[11];
+		name = new string[11];
 		cost = new int[11];
-		val = new String[11];
+		val = new string[11];
 	}
 }
 
@@ -103,23 +98,22 @@ public class DamageByPartInfo
 		var finalDamage = damage;
 		if (hitPart == TK_HIT_PART.Body)
 		{
-			var enumerator = hitRegion;
-			if (enumerator == TK_HIT_REGION.Front)
+			if (hitRegion == TK_HIT_REGION.Front)
 			{
 				finalDamage = damage * body_front;
 			}
 			else
-			if (enumerator == TK_HIT_REGION.Left)
+			if (hitRegion == TK_HIT_REGION.Left)
 			{
 				finalDamage = damage * body_left;
 			}
 			else
-			if (enumerator == TK_HIT_REGION.Right)
+			if (hitRegion == TK_HIT_REGION.Right)
 			{
 				finalDamage = damage * body_right;
 			}
 			else
-			if (enumerator == TK_HIT_REGION.Rear)
+			if (hitRegion == TK_HIT_REGION.Rear)
 			{
 				finalDamage = damage * body_rear;
 			}
@@ -130,23 +124,22 @@ public class DamageByPartInfo
 		}
 		if (hitPart == TK_HIT_PART.Turret)
 		{
-			var i = hitRegion;
-			if (i == TK_HIT_REGION.Front)
+			if (hitRegion == TK_HIT_REGION.Front)
 			{
 				finalDamage = damage * turret_front;
 			}
 			else
-			if (i == TK_HIT_REGION.Left)
+			if (hitRegion == TK_HIT_REGION.Left)
 			{
 				finalDamage = damage * turret_left;
 			}
 			else
-			if (i == TK_HIT_REGION.Right)
+			if (hitRegion == TK_HIT_REGION.Right)
 			{
 				finalDamage = damage * turret_right;
 			}
 			else
-			if (i == TK_HIT_REGION.Rear)
+			if (hitRegion == TK_HIT_REGION.Rear)
 			{
 				finalDamage = damage * turret_rear;
 			}

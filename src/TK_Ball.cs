@@ -55,7 +55,6 @@ public class TK_Ball : MonoBehaviour
 
 	public virtual void OnCollisionEnter(Collision collision)
 	{
-		bool flag = true;
 		TK_HIT_PART hitPart = default(TK_HIT_PART);
 		TK_HIT_REGION hitRegion = default(TK_HIT_REGION);
 		ContactPoint[] contacts = collision.contacts;
@@ -126,7 +125,7 @@ public class TK_Ball : MonoBehaviour
 			return;
 		}
 		// Collision and trigger callbacks share this flag, so damage and explosion happen once.
-		if (doneTrigger == flag)
+		if (doneTrigger)
 		{
 			return;
 		}
@@ -142,7 +141,6 @@ public class TK_Ball : MonoBehaviour
 
 	public virtual void OnTriggerEnter(Collider other)
 	{
-		bool flag = true;
 		// Colliders named Magnet or HawkEye are passed through without exploding.
 		if (!(other.name == "Magnet"))
 		{
@@ -177,7 +175,7 @@ public class TK_Ball : MonoBehaviour
 				{
 					return;
 				}
-				if (doneTrigger == flag)
+				if (doneTrigger)
 				{
 					UnityEngine.Debug.Log("Got cha! on Enter");
 				}

@@ -21,10 +21,9 @@ public class TK_DummyTankCtl : MonoBehaviour{
 	}
 	
 	public virtual void Update (){
-		bool isFinished = true;
 		// The verdict waits until the rigidbody sleeps, meaning the dummy has settled after its
 		// drop.
-		if(GetComponent<Rigidbody>().IsSleeping()==isFinished){
+		if(GetComponent<Rigidbody>().IsSleeping()){
 			// Every stored collision is with "Terrain", because any other contact already ended
 			// the test in OnCollisionEnter.
 			for(int i=0;i<collArray.length;i++){

@@ -50,12 +50,10 @@ public class UserUpgradeInfo
 	public virtual void LoadUpgradeInfo()
 	{
 		upgradeInfoTable = new Hashtable();
-		var findStrArray = new string[0];
-		findStrArray = PlayerPrefs.GetString("TankKitUserUpgradeInfo_" + id).Split(';'.ToString().ToCharArray()[0]);
+		var findStrArray = PlayerPrefs.GetString("TankKitUserUpgradeInfo_" + id).Split(';');
 		for (int i = 0; i < findStrArray.Length; i++)
 		{
-			var strArray = new string[0];
-			strArray = findStrArray[i].Split('='.ToString().ToCharArray()[0]);
+			var strArray = findStrArray[i].Split('=');
 			// Pieces that are not exactly one key and one value are skipped, including the single
 			// empty piece from an unset key.
 			if (strArray.Length == 2)

@@ -52,7 +52,7 @@ public class DijkstraGraph {
 	/// Rebuilt in full after every edge; pairs with no edge keep infinite cost.
 	/// </summary>
 	public virtual void BuildWeightArray () {
-		weightArray = System.Array.CreateInstance(typeof(float), nameTable.Count, nameTable.Count) as float[,];
+		weightArray = new float[nameTable.Count, nameTable.Count];
 		int i;
 		int j;
 		for (i=0; i<nameTable.Count; i++) {
@@ -62,7 +62,7 @@ public class DijkstraGraph {
 		}
 		foreach (object key in vertexTable.Keys) {
 			// Keys are split on underscore into two indices, e.g. "3_7" sets weightArray[3,7].
-			string[] x = key.ToString().Split("_"[0]);
+			string[] x = key.ToString().Split('_');
 			weightArray[int.Parse(x[0]), int.Parse(x[1])] = float.Parse(vertexTable[key.ToString()].ToString());
 		}
 	}
@@ -220,9 +220,9 @@ public class WG_Manager : MonoBehaviour {
 		int i;
 		WG_Waypoint[] objects = FindObjectsOfType(typeof(WG_Waypoint)) as WG_Waypoint[];
 		for (i=0; i<objects.Length; i++) {
-			WG_Waypoint j = objects[i] as WG_Waypoint;
-			j.gameObject.name = "WP #"+i;
-			j.SearchNeighbors(neighborCheckAngle);
+			WG_Waypoint waypoint = objects[i];
+			waypoint.gameObject.name = "WP #"+i;
+			waypoint.SearchNeighbors(neighborCheckAngle);
 		}
 	}
 	
@@ -230,9 +230,9 @@ public class WG_Manager : MonoBehaviour {
 		int i;
 		WG_Waypoint[] objects = FindObjectsOfType(typeof(WG_Waypoint)) as WG_Waypoint[];
 		for (i=0; i<objects.Length; i++) {
-			WG_Waypoint j = objects[i] as WG_Waypoint;
-			j.gameObject.name = "WP #"+i;
-			j.GetComponent<Renderer>().enabled=renderWaypoint;
+			WG_Waypoint waypoint = objects[i];
+			waypoint.gameObject.name = "WP #"+i;
+			waypoint.GetComponent<Renderer>().enabled=renderWaypoint;
 		}
 	}
 	
@@ -247,8 +247,8 @@ public class WG_Manager : MonoBehaviour {
 	/// </summary>
 	public virtual Vector3 GetPositionByGridIdx (int col, int row) {
 		Vector3 spawnPos = transform.position;
-		float stepX = (float)mapWidth/(float)(wpPerRow-1);
-		float stepZ = (float)mapHeight/(float)(wpPerColumn-1);
+		float stepX = mapWidth/(wpPerRow-1);
+		float stepZ = mapHeight/(wpPerColumn-1);
 		spawnPos.x += (stepX)*col;
 		spawnPos.z += (stepZ)*row;
 		return spawnPos;
@@ -268,8 +268,8 @@ public class WG_Manager : MonoBehaviour {
 		Gizmos.color = Color.white;
 		Gizmos.DrawWireCube(new Vector3(transform.position.x+mapWidth/2, transform.position.y+agentHeight/2, transform.position.z+mapHeight/2), new Vector3(mapWidth, agentHeight, mapHeight));
 		int idx = 0;
-		float stepX = (float)mapWidth/(float)(wpPerRow-1);
-		float stepZ = (float)mapHeight/(float)(wpPerColumn-1);		
+		float stepX = mapWidth/(wpPerRow-1);
+		float stepZ = mapHeight/(wpPerColumn-1);		
 		
 		Gizmos.color = Color.cyan;
 		for (idx=0; idx<wpPerColumn; idx++) {
@@ -343,13 +343,13 @@ public class WG_Manager : MonoBehaviour {
 			path.Add(from);
 			if (reverse==0) {
 				for (i=0; i<path_t.nodeArray.Length; i++) {
-					nWP=path_t.nodeArray[i] as GameObject;
+					nWP=path_t.nodeArray[i];
 					path.Add(nWP.transform.position);
 				}
 			}
 			else {
 				for (i=path_t.nodeArray.Length-1; i>=0; i--) {
-					nWP=path_t.nodeArray[i] as GameObject;
+					nWP=path_t.nodeArray[i];
 					path.Add(nWP.transform.position);
 				}
 			}
@@ -392,7 +392,7 @@ public class WG_Manager : MonoBehaviour {
 		
 		Vector3 startPos;
 		Vector3 endPos;
-		WG_Waypoint tmpClt = null;
+		WG_Waypoint tmpCtl = null;
 
 		// Collosion Check
 		startPos = new Vector3(from.x, from.y+1.2f, from.z);
@@ -407,10 +407,10 @@ public class WG_Manager : MonoBehaviour {
 		for (i=0; i<3; i++) {
 			pos = compass.TransformDirection(Vector3.left)*radius*(i-1) + compass.TransformDirection(Vector3.forward)*radius;
 			foreach (RaycastHit hit in Physics.RaycastAll(startPos+pos, endPos-startPos, Vector3.Distance(startPos, endPos), mask)) {
-				tmpClt = hit.transform.gameObject.GetComponent(typeof(WG_Waypoint)) as WG_Waypoint;
+				tmpCtl = hit.transform.gameObject.GetComponent(typeof(WG_Waypoint)) as WG_Waypoint;
 				// Hits on waypoint colliders are ignored; any other hit on the mask layers blocks
 				// the move.
-				if (!tmpClt) {	// if collison
+				if (!tmpCtl) {	// if collison
 					return false;
 				}
 			}
