@@ -69,7 +69,7 @@ public class WG_Waypoint : MonoBehaviour
     /// </summary>
     public virtual void SearchNeighbors(float resolution)
     {
-        float single = 0f;
+        float rayLength = 0f;
         RaycastHit raycastHit = new RaycastHit();
         UnityScript.Lang.Array array = new UnityScript.Lang.Array();
         WG_Manager parent = null;
@@ -82,19 +82,19 @@ public class WG_Waypoint : MonoBehaviour
         // manager it reaches 100.
         if (parent)
         {
-            single = Mathf.Max(parent.mapWidth, parent.mapHeight);
+            rayLength = Mathf.Max(parent.mapWidth, parent.mapHeight);
         }
         else
         {
-            single = 100f;
+            rayLength = 100f;
         }
-        float single1 = 0f;
-        while (single1 < 360f)
+        float angle = 0f;
+        while (angle < 360f)
         {
             // Turns the object itself to aim each ray, which is why the rotation is reset to zero
             // after the loop.
-            this.transform.eulerAngles = new Vector3(0f, single1, 0f);
-            if (Physics.Raycast(this.transform.position, this.transform.forward, out raycastHit, single) && raycastHit.transform.gameObject.GetComponent<WG_Waypoint>())
+            this.transform.eulerAngles = new Vector3(0f, angle, 0f);
+            if (Physics.Raycast(this.transform.position, this.transform.forward, out raycastHit, rayLength) && raycastHit.transform.gameObject.GetComponent<WG_Waypoint>())
             {
                 int num = 0;
                 while (num < array.length)
@@ -112,7 +112,7 @@ public class WG_Waypoint : MonoBehaviour
                     array.Push(raycastHit.transform.gameObject);
                 }
             }
-            single1 += resolution;
+            angle += resolution;
         }
         this.transform.eulerAngles = new Vector3(0f, 0f, 0f);
         // Replaces the whole list, so links added by hand and not hit by a ray are lost.
@@ -121,7 +121,7 @@ public class WG_Waypoint : MonoBehaviour
 
     public virtual void OnDrawGizmosSelected()
     {
-        float single = 0f;
+        float radius = 0f;
         Color color = new Color();
         WG_Manager parent = null;
         if (this.transform.parent &&
@@ -131,20 +131,20 @@ public class WG_Waypoint : MonoBehaviour
         }
         if (parent)
         {
-            single = parent.agentWidth * 0.25f;
+            radius = parent.agentWidth * 0.25f;
             color = Color.cyan;
         }
         else
         {
-            single = 1f;
+            radius = 1f;
             color = Color.red;
         }
-        this.DrawInfo(single, color);
+        this.DrawInfo(radius, color);
     }
 
     public virtual void OnDrawGizmos()
     {
-        float single = 0f;
+        float radius = 0f;
         Color color = new Color();
         WG_Manager parent = null;
         if (this.transform.parent &&
@@ -154,19 +154,19 @@ public class WG_Waypoint : MonoBehaviour
         }
         if (parent)
         {
-            single = parent.agentWidth * 0.25f;
+            radius = parent.agentWidth * 0.25f;
             color = Color.yellow;
         }
         else
         {
-            single = 1f;
+            radius = 1f;
             color = Color.red;
         }
         if (parent)
         {
             if (parent.drawWaypointGizmo)
             {
-                this.DrawInfo(single, color);
+                this.DrawInfo(radius, color);
             }
             // The manager also decides whether the waypoint mesh is shown, even when gizmos are
             // hidden.
@@ -174,7 +174,7 @@ public class WG_Waypoint : MonoBehaviour
         }
         else
         {
-            this.DrawInfo(single, color);
+            this.DrawInfo(radius, color);
         }
     }
 
