@@ -11,7 +11,7 @@ public class ObjectLabel : MonoBehaviour
 
 	public virtual void Update()
 	{
-		if ((bool)target && (bool)Camera.main)
+		if (target && Camera.main)
 		{
 			transform.position = Camera.main.WorldToViewportPoint(target.position);
 		}

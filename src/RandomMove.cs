@@ -23,7 +23,7 @@ public class RandomMove : MonoBehaviour
 
 	public virtual void Start()
 	{
-		if (reloadTime != 0 && (bool)myTankCtl)
+		if (reloadTime != 0 && myTankCtl)
 		{
 			myTankCtl.tutor_reloadTime = reloadTime;
 		}
@@ -37,7 +37,7 @@ public class RandomMove : MonoBehaviour
 	{
 		// A nonzero reloadTime is reapplied every frame, so it keeps overriding the tank's value;
 		// zero leaves the tank's own value alone.
-		if (reloadTime != 0 && (bool)myTankCtl)
+		if (reloadTime != 0 && myTankCtl)
 		{
 			myTankCtl.tutor_reloadTime = reloadTime;
 		}

@@ -22,10 +22,10 @@ public class TKD_ManualDCtl : MonoBehaviour, Boo.Lang.ICallable
 		TK_TankCtl tankCtl = args[1] as TK_TankCtl;
 		GameObject go = args[2] as GameObject;
 		Debug.Log(tankCtl.gameObject.name + " " + eid + " : " + args[3]);
-		if (eid == TK_EVENT.OnDetectTank && (bool)go)
+		if (eid == TK_EVENT.OnDetectTank && go)
 		{
 			TK_TankCtl otherCtl = go.GetComponent(typeof(TK_TankCtl)) as TK_TankCtl;
-			if ((bool)otherCtl && !otherCtl.destroyedFlag && otherCtl.teamID != tankCtl.teamID)
+			if (otherCtl && !otherCtl.destroyedFlag && otherCtl.teamID != tankCtl.teamID)
 			{
 				tankCtl.aimTarget = go.transform;
 			}
